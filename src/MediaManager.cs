@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Media;
+
+using GameFrame.Nodes;
+
+namespace GameFrame
+{
+    //------------------------------------------------------------------
+    /// <summary>
+    /// The Media Manager collects the media sources and libraries available to the game and the media they hold.
+    /// </summary>
+    //------------------------------------------------------------------
+    public class MediaManager
+    {
+        /// <summary>
+        /// Update does nothing either way; the flag has no effect on the collected media.
+        /// </summary>
+        public bool IsActive;
+
+        private List<MediaSource> Media_Sources = new List<MediaSource>();
+        private List<MediaLibrary> Media_Libraries = new List<MediaLibrary>();
+        private List<Song> Songs = new List<Song>();
+        private List<Artist> Artists = new List<Artist>();
+        private List<Album> Albums = new List<Album>();
+        private List<Genre> Genres = new List<Genre>();
+        private List<Playlist> Playlists = new List<Playlist>();
+        private List<Picture> Pictures = new List<Picture>();
+        private MediaQueue Media_Queue;
+
+        public List<Song> Song_Collection
+        {
+            get { return Songs; }
+        }
+
+        public MediaManager()
+        {
+            IsActive = true;
+
+            // Sources must be gathered before libraries, since each library is built from one
+            // source.
+            Obtain_Sources();
+            Obtain_Libraries();
+        }
+
+        public void Update()
+        {
+            if (IsActive)
+            {
+            }
+        }
+
+        /// <summary>
+        /// The cast assumes the platform returns a List; another collection type would throw
+        /// InvalidCastException here.
+        /// </summary>
+        public void Obtain_Sources() { Media_Sources = (List<MediaSource>)MediaSource.GetAvailableMediaSources(); }
+        public void Obtain_Libraries() { foreach (MediaSource source in Media_Sources) Media_Libraries.Add(new MediaLibrary(source)); }
+        /// <summary>
+        /// Each Obtain_ call appends without clearing, so calling one twice lists every item twice.
+        /// </summary>
+        public void Obtain_Songs() { foreach (MediaLibrary library in Media_Libraries) foreach (Song song in library.Songs) Songs.Add(song); }
+        public void Obtain_Artists() { foreach (MediaLibrary library in Media_Libraries) foreach (Artist artist in library.Artists) Artists.Add(artist); }
+        public void Obtain_Albums() { foreach (MediaLibrary library in Media_Libraries) foreach (Album album in library.Albums) Albums.Add(album); }
+        public void Obtain_Genres() { foreach (MediaLibrary library in Media_Libraries) foreach (Genre genre in library.Genres) Genres.Add(genre); }
+        public void Obtain_Playlists() { foreach (MediaLibrary library in Media_Libraries) foreach (Playlist playlist in library.Playlists) Playlists.Add(playlist); }
+        public void Obtain_Pictures() { foreach (MediaLibrary library in Media_Libraries) foreach (Picture picture in library.Pictures) Pictures.Add(picture); }
+    }
+}

@@ -1,0 +1,392 @@
+using System;
+using System.Collections.Generic;
+
+using Microsoft.Xna.Framework.Graphics;
+
+using GameFrame.Nodes.Devices;
+
+namespace GameFrame.Nodes.Elements
+{
+    /// <summary>
+    /// Draws text from a strip texture in which each glyph is followed by one pixel of
+    /// CharEnd_Color. A glyph holds FrameCount animation frames laid side by side.
+    /// </summary>
+    public class Text : Element
+    {
+        public Frame Body = new Frame();
+        public Texture2D Txtr;
+        public List<CharacterData> CharacterChart = new List<CharacterData>();
+        public List<Layer> Parent_Layers = new List<Layer>();
+        public List<Frame> Parent_Frames = new List<Frame>();
+        public List<Camera> Parent_Cameras = new List<Camera>();
+        public int FrameCount;
+        public Color CharEnd_Color;
+        public Alignment V_Align;
+        public Alignment H_Align;
+        public float H_Padding;
+        public float V_Padding;
+        public char[] Script;
+        public char NewLine;
+        private float Width;
+
+
+        public Text(Texture2D texture)
+        {
+            Txtr = texture;
+            FrameCount = 1;
+            V_Align = Alignment.Center;
+            H_Align = Alignment.Center;
+            H_Padding = 0;
+            V_Padding = 0;
+            CharEnd_Color = new Color(0, 255, 0);
+        }
+
+        /// <summary>
+        /// Scans only the top pixel row. Each glyph runs from Start_X to the pixel before the next
+        /// marker, and the scan then skips the marker. When the strip runs out before the
+        /// characters do, the remaining characters are not added to the chart.
+        /// </summary>
+        public void Set_CharacterChart(char new_line, string characters, int frame_count)
+        {
+            NewLine = new_line;
+            FrameCount = frame_count;
+            char[] alpha_char = characters.ToCharArray();
+            CharacterChart.Clear();
+            int Alpha_Value = 0;
+            int Start_X = 0;
+            Color[] Get_Pxls = new Color[Txtr.Width * Txtr.Height];
+            Txtr.GetData(Get_Pxls);
+            foreach (char character in alpha_char)
+            {
+                CharacterChart.Add(new CharacterData());
+                CharacterChart[Alpha_Value].Character = character;
+                CharacterChart[Alpha_Value].Boundry = new Images.Animation();
+                CharacterChart[Alpha_Value].Boundry.Add_Frameset(new Images.Frameset());
+                CharacterChart[Alpha_Value].Boundry.Framesets[0].Cels_X = FrameCount;
+                CharacterChart[Alpha_Value].Boundry.Framesets[0].Cels_Y = 1;
+                CharacterChart[Alpha_Value].Boundry.Framesets[0].Start_Y = 0;
+                CharacterChart[Alpha_Value].Boundry.Framesets[0].End_Y = Txtr.Height;
+                CharacterChart[Alpha_Value].Boundry.Framesets[0].Start_X = Start_X;
+                while (Start_X < Txtr.Width && Get_Pxls[Start_X] != CharEnd_Color)
+                {
+                    Start_X++;
+                }
+                CharacterChart[Alpha_Value].Boundry.Framesets[0].End_X = Start_X - 1;
+                // Moves past the marker pixel and on to the next one, so glyphs are assumed to be
+                // separated by a single marker pixel.
+                Start_X += 2;
+                if (Start_X > Txtr.Width)
+                {
+                    break;
+                }
+                Alpha_Value += 1;
+            }
+        }
+        
+        /// <summary>
+        /// Characters missing from the chart are dropped, and Script then keeps only the characters
+        /// that were drawn plus the newlines. An empty result leaves Body without images and skips
+        /// the layout.
+        /// </summary>
+        public void Set_Text(string text)
+        {
+            Script = text.ToCharArray();
+            Body.Images.Clear();
+
+            // num tracks Body.Images, so it advances only when an image is added.
+            int num = 0;
+            string new_script = "";
+            foreach (char scrip in Script)
+            {
+                if (scrip == NewLine)
+                {
+                    new_script += scrip;
+                }
+                else
+                {
+                    foreach (CharacterData character in CharacterChart)
+                    {
+                        if (scrip == character.Character)
+                        {
+                            Body.Add_Image(new Image(Txtr));
+                            Body.Images[num].CurrentAnimation = character.Boundry;
+                            new_script += scrip;
+                            num++;
+                            break;
+                        }
+                    }
+                }
+            }
+            Script = new_script.ToCharArray();
+            if (Script.Length == 0)
+            {
+                return;
+            }
+
+
+            List<float> Line_H_Sizes = new List<float>();
+            int Letter                  = 0;
+            float Line_H_Size           = 0;
+            float Cntr_V_Total_Size     = 0;
+
+            #region Setup_Lines
+            // The first pass works out each line's width, with the last padding taken off, and the
+            // total height; a line always closes on the final character as well.
+            for (int num2 = 0; num2 < Script.Length; num2++)
+            {
+                if (Script[num2] == NewLine)
+                {
+                    Line_H_Size -= H_Padding;
+                    Line_H_Sizes.Add(0);
+                    Line_H_Sizes[Line_H_Sizes.Count - 1] = Line_H_Size;
+                    Line_H_Size = 0;
+                    Cntr_V_Total_Size += Txtr.Height + V_Padding;
+                }
+                else
+                {
+                    // Divided by FrameCount because a glyph's span covers every frame; the sum is
+                    // done in integers, so 47/4 gives 11.
+                    Line_H_Size += (Body.Images[Letter].CurrentAnimation.Framesets[0].End_X
+                                    - Body.Images[Letter].CurrentAnimation.Framesets[0].Start_X)
+                                    / FrameCount;
+                    Line_H_Size += H_Padding;
+                    Letter++;
+                }
+                if (num2 == Script.Length - 1)
+                {
+                    Line_H_Size -= H_Padding;
+                    Line_H_Sizes.Add(0);
+                    Line_H_Sizes[Line_H_Sizes.Count - 1] = Line_H_Size;
+                    Letter = 0;
+                    Line_H_Size = 0;
+                    Cntr_V_Total_Size += Txtr.Height + V_Padding;
+                }
+            }
+            #endregion
+
+            int Next_Line = 0;
+            Letter = 0;
+            #region Setup_Letter_Properties
+            float Cntr_H_Line_Offset = 0;
+            switch (H_Align)
+            {
+                case Alignment.Left:
+                    Cntr_H_Line_Offset = 0;
+                    break;
+                case Alignment.Center:
+                    Cntr_H_Line_Offset = -(Line_H_Sizes[0] / 2);
+                    break;
+                case Alignment.Right:
+                    Cntr_H_Line_Offset = -Line_H_Sizes[0];
+                    break;
+            }
+
+
+            float Cntr_V_Line_Offset = 0;
+            switch (V_Align)
+            {
+                case Alignment.Top:
+                    Cntr_V_Line_Offset = 0;
+                    break;
+                case Alignment.Center:
+                    Cntr_V_Line_Offset = - (Cntr_V_Total_Size / 2);
+                    break;
+                case Alignment.Bottom:
+                    Cntr_V_Line_Offset = - Cntr_V_Total_Size;
+                    break;
+            }
+            Cntr_V_Total_Size = 0;
+            Line_H_Size = 0;
+
+            foreach (Elements.Image letter in Body.Images)
+            {
+                letter.Pos.X = Cntr_H_Line_Offset + Line_H_Size;
+                letter.Pos.Y = Cntr_V_Line_Offset + Cntr_V_Total_Size;
+
+                letter.Pos_Cntr.X = 0;
+                letter.Pos_Cntr.Y = 0;
+
+                Line_H_Size += (letter.CurrentAnimation.Framesets[0].End_X 
+                                - letter.CurrentAnimation.Framesets[0].Start_X)
+                               / FrameCount + H_Padding;
+                // A line is closed when its running width reaches the width measured for it; an
+                // empty line between two newlines has width 0 and does not get its own step.
+                if (Next_Line < Line_H_Sizes.Count && Line_H_Size >= Line_H_Sizes[Next_Line])
+                {
+                    // Width only ever grows and is not reset, so after a shorter text is set it
+                    // keeps the widest line seen so far.
+                    if (Width < Line_H_Size)
+                    {
+                        Width = Line_H_Size;
+                    }
+
+                    Cntr_V_Total_Size += Txtr.Height + V_Padding;
+                    Line_H_Size = 0;
+                    Next_Line += 1;
+                    if (Next_Line < Line_H_Sizes.Count)
+                    {
+                        switch (H_Align)
+                        {
+                            case Alignment.Left:
+                                Cntr_H_Line_Offset = 0;
+                                break;
+                            case Alignment.Center:
+                                Cntr_H_Line_Offset = -(Line_H_Sizes[Next_Line] / 2);
+                                break;
+                            case Alignment.Right:
+                                Cntr_H_Line_Offset = -Line_H_Sizes[Next_Line];
+                                break;
+                        }
+                    }
+                }
+            }
+            #endregion
+        }
+
+        public string Get_Text()
+        {
+            return new string(Script);
+        }
+        
+        public void Set_Frame(int frame)
+        {
+            foreach (Elements.Image letter in Body.Images)
+            {
+                letter.CurrentAnimation.Set_Frame(frame);
+            }
+        }
+        
+        // Offsets the start frame of each letter's animation
+        public void Set_Frame(int frame, int offset)
+        {
+            foreach (Elements.Image letter in Body.Images)
+            {
+                letter.CurrentAnimation.Set_Frame(frame);
+                frame += offset;
+                while (frame > letter.CurrentAnimation.FrameCount)
+                {
+                    frame -= letter.CurrentAnimation.FrameCount;
+                }
+            }
+        }
+        
+        /// <summary>
+        /// Subtracts frame_count until the result is no more than frame_count; a frame_count of
+        /// zero or less never ends for positive frames.
+        /// </summary>
+        public int Frame_Recursion(int frame, int frame_count)
+        {
+            int default_frame = frame;
+            if (frame > frame_count)
+			{
+				frame -= frame_count;
+				default_frame = Frame_Recursion(frame, frame_count);
+			}
+            
+            return default_frame;
+        }
+        
+        public void Play()
+        {
+            foreach (Elements.Image letter in Body.Images)
+            {
+                letter.CurrentAnimation.Play();
+            }
+        }
+
+        public void Loop()
+        {
+            foreach (Elements.Image letter in Body.Images)
+            {
+                letter.CurrentAnimation.Loop();
+            }
+        }
+        
+        public void Pause()
+        {
+            foreach (Elements.Image letter in Body.Images)
+            {
+                letter.CurrentAnimation.Pause();
+            }
+        }
+        
+        public void Resume()
+        {
+            foreach (Elements.Image letter in Body.Images)
+            {
+                letter.CurrentAnimation.Resume();
+            }
+        }
+        
+        public void Stop()
+        {
+            foreach (Elements.Image letter in Body.Images)
+            {
+                letter.CurrentAnimation.Stop();
+            }
+        }
+
+        public float Get_Width()
+        {
+            return Width;
+        }
+
+        #region Add_Remove
+
+        /// <summary>
+        /// The Contains check keeps either side from holding the link twice; Remove_From_Layer
+        /// removes it from both lists.
+        /// </summary>
+        public void Add_to_Layer(Layer layer)
+        {
+            if (!layer.Texts.Contains(this))
+            {
+                layer.Texts.Add(this);
+                Parent_Layers.Add(layer);
+            }
+        }
+
+        public void Remove_From_Layer(Layer layer)
+        {
+            layer.Texts.Remove(this);
+            Parent_Layers.Remove(layer);
+        }
+
+        public void Add_to_Frame(Frame frame)
+        {
+            if (!frame.Texts.Contains(this))
+            {
+                frame.Texts.Add(this);
+                Parent_Frames.Add(frame);
+            }
+        }
+
+        public void Remove_From_Frame(Frame frame)
+        {
+            frame.Texts.Remove(this);
+            Parent_Frames.Remove(frame);
+        }
+        
+        public void Add_to_Camera(Camera camera)
+        {
+            if (!camera.Texts.Contains(this))
+            {
+                camera.Texts.Add(this);
+                Parent_Cameras.Add(camera);
+            }
+        }
+
+        public void Remove_From_Camera(Camera camera)
+        {
+            camera.Texts.Remove(this);
+            Parent_Cameras.Remove(camera);
+        }
+        #endregion
+    }
+    
+    public class CharacterData
+    {
+        public char Character;
+        public Images.Animation Boundry;
+    }
+}

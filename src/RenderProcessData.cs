@@ -1,0 +1,24 @@
+using GameFrame.Nodes;
+using GameFrame.Nodes.Devices;
+using GameFrame.Nodes.Elements;
+using GameFrame.Nodes.Elements.Images;
+using System.Collections.Generic;
+
+namespace GameFrame
+{
+    //-------------------------------------------
+    public class RenderProcessData
+    {
+        //-------------------------------------------
+        public Camera Cam;
+        /// <summary>
+        /// Working state shared while a render pass runs.
+        /// </summary>
+        public Image Img;
+        public List<Layer> Layers = new List<Layer>();
+        public List<Animation> Animations = new List<Animation>();
+        public float Z_Pos = 0;
+        //-------------------------------------------
+        
+    }
+}
