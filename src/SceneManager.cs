@@ -185,7 +185,7 @@ namespace GameFrame
                 Storage_Manager.Update();
 
                 // Process update on all active scenes.
-                foreach (Scene s in Scenes) s.Update();
+                foreach (Scene s in Scenes) if (s.IsActive) s.Update();
 
                 // Add all new scenes
                 foreach (Scene scene in Scenes_to_Add) lock (Scenes) Scenes.Add(scene);
