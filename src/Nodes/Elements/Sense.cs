@@ -33,11 +33,11 @@ namespace GameFrame.Nodes.Elements
 		#endregion
 		#region OBJECT MANAGEMENT
 		/// <summary>
-		/// Both hooks do nothing here; the renderer calls Add_to_Sensor on every sense found
-		/// overlapping, so subclasses decide what a hit means.
+		/// The renderer calls Add_to_Sensor on every sense found overlapping, passing the detecting
+		/// sense, which records the hit in its Senses_Detected; subclasses may add to what a hit means.
 		/// </summary>
 		public virtual void Detect_Senses() { }
-		public virtual void Add_to_Sensor(Sense sense) { }
+		public virtual void Add_to_Sensor(Sense sense) { sense.Detected_Sense(this); }
 		
 		public void Add_Excluded_Sense(Sense element)
 		{
