@@ -67,8 +67,12 @@ namespace GameFrame.Tests
     /// <summary>Puts the stand-in's hands and devices back as a new machine has them.</summary>
     public abstract class StandInTest
     {
+        /// <summary>What the Guide wrote: its message boxes and sign-in panes.</summary>
+        protected StringWriter Guide_Screen = new StringWriter();
+
         protected StandInTest()
         {
+            Console.SetOut(Guide_Screen);
             foreach (PlayerIndex index in Enum.GetValues(typeof(PlayerIndex))) GamePad.SetState(index, default(GamePadState));
             Gamer.SignedInGamers.Clear();
             Guide.IsVisible = false;
