@@ -547,8 +547,8 @@ namespace GameFrame
         }
 
         /// <summary>
-        /// Writes the whole data object to CurrentFile, which this path never opens; the names in
-        /// file_name are stored but not used here.
+        /// Saves element i of the data array to "&lt;container&gt;/&lt;file_name[i]&gt;.sav", the
+        /// same way the one-file Saver writes its file.
         /// </summary>
         private void Saver(object data, Type data_type, string[] file_name)
         {
@@ -564,8 +564,15 @@ namespace GameFrame
 
                 Container = Current_Storage.OpenContainer(ContainerName);
 
-                Write_Data();
-                Close_File();
+                for (int i = 0; i < FileNames.Length; i++)
+                {
+                    string filename = Path.Combine(Container.Path, FileNames[i] + ".sav");
+                    Data = ((Array)data).GetValue(i);
+                    Delete_File(filename);
+                    Create_File(filename);
+                    Write_Data();
+                    Close_File();
+                }
                 Dispose_Container();
 
 
@@ -602,8 +609,8 @@ namespace GameFrame
         }
 
         /// <summary>
-        /// Each name is used as given, with no container path or ".sav" added. A missing file
-        /// repeats the previous Data in the result, which stays in step with file_name.
+        /// Each name is read from "&lt;container&gt;/&lt;name&gt;.sav". A missing file repeats the
+        /// previous Data in the result, which stays in step with file_name.
         /// </summary>
         private object[] Loader(Type data_type, string[] file_name)
         {
@@ -621,7 +628,7 @@ namespace GameFrame
                 {
 
 
-                    if (Open_File(name))
+                    if (Open_File(Path.Combine(Container.Path, name + ".sav")))
                     {
                         Read_Data();
                         Close_File();
