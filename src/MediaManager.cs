@@ -33,6 +33,26 @@ namespace GameFrame
         {
             get { return Songs; }
         }
+        public List<Artist> Artist_Collection
+        {
+            get { return Artists; }
+        }
+        public List<Album> Album_Collection
+        {
+            get { return Albums; }
+        }
+        public List<Genre> Genre_Collection
+        {
+            get { return Genres; }
+        }
+        public List<Playlist> Playlist_Collection
+        {
+            get { return Playlists; }
+        }
+        public List<Picture> Picture_Collection
+        {
+            get { return Pictures; }
+        }
 
         public MediaManager()
         {
