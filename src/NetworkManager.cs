@@ -117,10 +117,10 @@ namespace GameFrame
 			Attach_Session_Events();
 		}
 		/// <summary>
-		/// Blocks until the search finishes; the results are kept in AvailableSessions.
+		/// Blocks until the search finishes; the results are kept in AvailableSessions and returned.
 		/// </summary>
-		public void Find_Sessions()
-		{ AvailableSessions = NetworkSession.Find(SessionType, MaximumLocalGamers, SessionProperties); }
+		public AvailableNetworkSessionCollection Find_Sessions()
+		{ AvailableSessions = NetworkSession.Find(SessionType, MaximumLocalGamers, SessionProperties); return AvailableSessions; }
 		public void Choose_Session(AvailableNetworkSession session)
 		{ ChosenSession = session; }
 
