@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -17,8 +16,6 @@ namespace GameFrame.Tests
         {
             for (int frame = 0; frame < frames; frame++) Manager.Update(TestGame.Tick);
         }
-
-        int Shown(string what) { return Regex.Matches(Guide_Screen.ToString(), what).Count; }
 
         [Fact]
         public void Connected_pads_are_listed_in_connect_order_and_the_first_presser_wins()

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
@@ -32,8 +31,6 @@ namespace GameFrame.Tests
         {
             for (int frame = 0; frame < frames; frame++) Manager.Update(TestGame.Tick);
         }
-
-        int Shown(string what) { return Regex.Matches(Guide_Screen.ToString(), what).Count; }
 
         [Fact]
         public void The_selector_gives_general_storage_and_a_cancel_warns_until_the_player_goes_on_without()

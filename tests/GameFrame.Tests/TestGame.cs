@@ -76,13 +76,17 @@ namespace GameFrame.Tests
             foreach (PlayerIndex index in Enum.GetValues(typeof(PlayerIndex))) GamePad.SetState(index, default(GamePadState));
             Gamer.SignedInGamers.Clear();
             Guide.IsVisible = false;
-            bool closed = Guide.IsVisible;
+            // A read answers whatever Guide screen an earlier test left up.
+            _ = Guide.IsVisible;
             Guide.MessageBoxAnswer = null;
             Guide.PicksStorageDevice = true;
             string folder = Path.Combine(Path.GetTempPath(), "gameframe-tests-" + Guid.NewGuid().ToString("N"));
             StorageDevice.Root = Path.Combine(folder, "Storage");
             MediaSource.Root = Path.Combine(folder, "Media");
         }
+
+        /// <summary>How many times the Guide showed what matches.</summary>
+        protected int Shown(string what) { return System.Text.RegularExpressions.Regex.Matches(Guide_Screen.ToString(), what).Count; }
 
         protected static void Connect(PlayerIndex index, params Buttons[] buttons)
         {
