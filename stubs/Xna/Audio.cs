@@ -49,7 +49,7 @@ namespace Microsoft.Xna.Framework.Audio
         public void PlayCue(string name) { GetCue(name).Play(); }
     }
 
-    public class Cue : IDisposable
+    public class Cue
     {
         private Dictionary<string, float> variables = new Dictionary<string, float>();
         public string Name { get; private set; }
@@ -62,7 +62,6 @@ namespace Microsoft.Xna.Framework.Audio
         public void Stop(AudioStopOptions options) { IsPlaying = false; }
         public void SetVariable(string name, float value) { variables[name] = value; }
         public float GetVariable(string name) { return variables[name]; }
-        public void Dispose() { IsDisposed = true; }
     }
 
     /// <summary>A placeholder for a sound effect: it holds the asset it was loaded from.</summary>
@@ -74,5 +73,5 @@ namespace Microsoft.Xna.Framework.Audio
 
     public class AudioEmitter { }
     public class AudioListener { }
-    public enum AudioStopOptions { AsAuthored, Immediate }
+    public enum AudioStopOptions { Immediate }
 }

@@ -46,9 +46,6 @@ namespace Microsoft.Xna.Framework
         internal Numerics.Matrix4x4 Value;
         internal Matrix(Numerics.Matrix4x4 value) { Value = value; }
         internal static Matrix Identity { get { return new Matrix(Numerics.Matrix4x4.Identity); } }
-        /// <summary>(stand-in) the translation row, where a point at the origin lands.</summary>
-        public float M41 { get { return Value.M41; } }
-        public float M42 { get { return Value.M42; } }
         public static Matrix CreateTranslation(Vector3 position) { return new Matrix(Numerics.Matrix4x4.CreateTranslation(position.ToNumerics())); }
         public static Matrix CreateRotationZ(float radians) { return new Matrix(Numerics.Matrix4x4.CreateRotationZ(radians)); }
         public static Matrix CreateScale(Vector3 scales) { return new Matrix(Numerics.Matrix4x4.CreateScale(scales.ToNumerics())); }
@@ -65,13 +62,8 @@ namespace Microsoft.Xna.Framework
 
     public class GameTime
     {
-        public TimeSpan TotalGameTime { get; private set; }
         public TimeSpan ElapsedGameTime { get; private set; }
-        public GameTime(TimeSpan totalGameTime, TimeSpan elapsedGameTime)
-        {
-            TotalGameTime = totalGameTime;
-            ElapsedGameTime = elapsedGameTime;
-        }
+        public GameTime(TimeSpan totalGameTime, TimeSpan elapsedGameTime) { ElapsedGameTime = elapsedGameTime; }
     }
 
     public class Game : IDisposable

@@ -14,7 +14,6 @@ namespace Microsoft.Xna.Framework.Media
     {
         public string Name { get; private set; }
         protected MediaItem(string name) { Name = name; }
-        public override string ToString() { return Name; }
     }
 
     public class Song : MediaItem { internal Song(string name) : base(name) { } }
