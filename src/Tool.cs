@@ -744,6 +744,13 @@ public static class Tool
             {
                 frame.Remove_From_Frame(parent);
             }
+        {
+            Camera[] cameras = frame.Parent_Cameras.ToArray();
+            foreach (Camera camera in cameras)
+            {
+                frame.Remove_From_Camera(camera);
+            }
+        }
         }
         }
         }

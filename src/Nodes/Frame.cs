@@ -237,6 +237,7 @@ namespace GameFrame.Nodes
             {
                 Texts.Add(element);
                 element.Parent_Frames.Add(this);
+                element.Body.Parent_Frames.Add(this);
             }
         }
         #endregion
@@ -246,6 +247,7 @@ namespace GameFrame.Nodes
         {
             Texts.Remove(element);
             element.Parent_Frames.Remove(this);
+            element.Body.Parent_Frames.Remove(this);
         }
         #endregion
 

@@ -61,7 +61,7 @@ namespace GameFrame.Tests
             Linked(() => f.Add_to_Frame(f2), () => f.Remove_From_Frame(f2), () => f2.Frames.Contains(f) && f.Parent_Frames.Contains(f2));
             Linked(() => f2.Add_Frame(f), () => f2.Remove_Frame(f), () => f2.Frames.Contains(f) && f.Parent_Frames.Contains(f2));
             Linked(() => f.Add_Image(i), () => f.Remove_Image(i), () => f.Images.Contains(i) && i.Parent_Frames.Contains(f));
-            Linked(() => f.Add_Text(t), () => f.Remove_Text(t), () => f.Texts.Contains(t) && t.Parent_Frames.Contains(f));
+            Linked(() => f.Add_Text(t), () => f.Remove_Text(t), () => f.Texts.Contains(t) && t.Parent_Frames.Contains(f) && t.Body.Parent_Frames.Contains(f));
             Linked(() => f.Add_Sound(so), () => f.Remove_Sound(so), () => f.Sounds.Contains(so));
             Linked(() => f.Add_Sense(se), () => f.Remove_Sense(se), () => f.Senses.Contains(se));
 
@@ -70,7 +70,8 @@ namespace GameFrame.Tests
             Linked(() => i.Add_to_Camera(c), () => i.Remove_From_Camera(c), () => c.Images.Contains(i) && i.Parent_Cameras.Contains(c));
             Linked(() => i.Add_Animation(a), () => i.Remove_Animation(a), () => i.Animations.Contains(a) && a.Parent_Images.Contains(i));
             Linked(() => t.Add_to_Layer(l), () => t.Remove_From_Layer(l), () => l.Texts.Contains(t) && t.Parent_Layers.Contains(l));
-            Linked(() => t.Add_to_Frame(f), () => t.Remove_From_Frame(f), () => f.Texts.Contains(t) && t.Parent_Frames.Contains(f));
+            Linked(() => t.Add_to_Frame(f), () => t.Remove_From_Frame(f), () => f.Texts.Contains(t) && t.Parent_Frames.Contains(f) && t.Body.Parent_Frames.Contains(f));
+            Assert.Empty(t.Body.Parent_Frames);
             Linked(() => t.Add_to_Camera(c), () => t.Remove_From_Camera(c), () => c.Texts.Contains(t) && t.Parent_Cameras.Contains(c));
             Linked(() => so.Add_to_Layer(l), () => so.Remove_From_Layer(l), () => l.Sounds.Contains(so));
             Linked(() => so.Add_to_Camera(c), () => so.Remove_From_Camera(c), () => c.Sounds.Contains(so));
@@ -85,7 +86,8 @@ namespace GameFrame.Tests
 
             Linked(() => a.Add_to_Image(i), () => a.Remove_From_Image(i), () => i.Animations.Contains(a) && a.Parent_Images.Contains(i));
             Linked(() => a.Add_Frameset(fs), () => a.Remove_Frameset(fs), () => a.Framesets.Contains(fs) && fs.Parent_Animations.Contains(a) && a.FrameCount == 4);
-            Linked(() => fs.Add_to_Animation(a), () => fs.Remove_From_Animation(a), () => a.Framesets.Contains(fs) && fs.Parent_Animations.Contains(a));
+            Linked(() => fs.Add_to_Animation(a), () => fs.Remove_From_Animation(a), () => a.Framesets.Contains(fs) && fs.Parent_Animations.Contains(a) && a.FrameCount == 4);
+            Assert.Equal(0, a.FrameCount);
         }
 
         [Fact]
@@ -108,7 +110,7 @@ namespace GameFrame.Tests
             Scene scene = new Scene(manager, "scene");
             Camera camera = new Camera();
             Layer outer = new Layer(), inner = new Layer();
-            Frame body = new Frame();
+            Frame body = new Frame(), held = new Frame();
             Image image = new Image(null), drawn = new Image(null);
             Text text = new Text(null);
             Animation cycle = new Animation();
@@ -121,6 +123,7 @@ namespace GameFrame.Tests
             body.Add_Image(image);
             outer.Add_Text(text);
             camera.Add_Image(drawn);
+            held.Add_to_Camera(camera);
             cycle.Add_Frameset(cels);
             image.Add_Animation(cycle);
             image.Set_Animation(cycle);
@@ -130,6 +133,7 @@ namespace GameFrame.Tests
             Assert.Empty(scene.Cameras);
             Assert.Empty(camera.Layers);
             Assert.Empty(camera.Images);
+            Assert.Empty(camera.Frames);
             Assert.Empty(outer.Layers);
             Assert.Empty(inner.Frames);
             Assert.Empty(body.Images);

@@ -147,6 +147,30 @@ namespace GameFrame.Tests
         }
 
         [Fact]
+        public void A_frame_set_on_a_stopped_image_holds_and_framesets_added_from_their_side_count()
+        {
+            Image image = null;
+            TestGame game = Shoot((g, camera) =>
+            {
+                image = new Image(new Texture2D(g.GraphicsDevice, 32, 16));
+                Animation cycle = new Animation();
+                new Frameset(0, 0, 32, 16, 2, 1).Add_to_Animation(cycle);
+                image.Set_Animation(cycle);
+                image.Set_Frame(2);
+                camera.Add_Image(image);
+            });
+            Camera shot = image.Parent_Cameras[0];
+            List<int> cels = new List<int> { shot.Render_Target.GetTexture().Drawn[0].Source.Value.X };
+            for (int render = 0; render < 3; render++)
+            {
+                if (render == 1) image.Loop();
+                game.Scene_Manager.Render();
+                cels.Add(shot.Render_Target.GetTexture().Drawn[0].Source.Value.X);
+            }
+            Assert.Equal(new[] { 16, 16, 0, 16 }, cels);
+        }
+
+        [Fact]
         public void Playing_overshoots_once_then_rests_on_the_stop_frame_and_a_pause_holds()
         {
             Animations2DRenderer renderer = new TestGame(1).Scene_Manager.Animations_2D;

@@ -55,13 +55,9 @@ namespace GameFrame.Nodes.Elements
             CurrentAnimation = animation;
         }
 
-        /// <summary>
-        /// Sets only CurrentFrame, unlike Animation.Set_Frame which also sets StopFrame, so on a
-        /// stopped animation the renderer puts the old stop frame back next tick.
-        /// </summary>
         public void Set_Frame(int frame)
         {
-            CurrentAnimation.CurrentFrame = frame;
+            CurrentAnimation.Set_Frame(frame);
         }
 
         #region Animation Functions

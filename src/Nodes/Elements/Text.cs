@@ -42,9 +42,9 @@ namespace GameFrame.Nodes.Elements
         }
 
         /// <summary>
-        /// Scans only the top pixel row. Each glyph runs from Start_X to the pixel before the next
-        /// marker, and the scan then skips the marker. When the strip runs out before the
-        /// characters do, the remaining characters are not added to the chart.
+        /// Scans only the top pixel row. Each glyph runs from Start_X up to its marker, End_X being
+        /// the marker's column, and the next glyph starts just past the marker. When the strip runs
+        /// out before the characters do, the remaining characters are not added to the chart.
         /// </summary>
         public void Set_CharacterChart(char new_line, string characters, int frame_count)
         {
@@ -61,9 +61,7 @@ namespace GameFrame.Nodes.Elements
                 CharacterChart.Add(new CharacterData());
                 CharacterChart[Alpha_Value].Character = character;
                 CharacterChart[Alpha_Value].Boundry = new Images.Animation();
-                CharacterChart[Alpha_Value].Boundry.Add_Frameset(new Images.Frameset());
-                CharacterChart[Alpha_Value].Boundry.Framesets[0].Cels_X = FrameCount;
-                CharacterChart[Alpha_Value].Boundry.Framesets[0].Cels_Y = 1;
+                CharacterChart[Alpha_Value].Boundry.Add_Frameset(new Images.Frameset(0, 0, 0, 0, FrameCount, 1));
                 CharacterChart[Alpha_Value].Boundry.Framesets[0].Start_Y = 0;
                 CharacterChart[Alpha_Value].Boundry.Framesets[0].End_Y = Txtr.Height;
                 CharacterChart[Alpha_Value].Boundry.Framesets[0].Start_X = Start_X;
@@ -71,11 +69,10 @@ namespace GameFrame.Nodes.Elements
                 {
                     Start_X++;
                 }
-                CharacterChart[Alpha_Value].Boundry.Framesets[0].End_X = Start_X - 1;
-                // Moves past the marker pixel and on to the next one, so glyphs are assumed to be
-                // separated by a single marker pixel.
-                Start_X += 2;
-                if (Start_X > Txtr.Width)
+                CharacterChart[Alpha_Value].Boundry.Framesets[0].End_X = Start_X;
+                // Moves just past the marker pixel.
+                Start_X += 1;
+                if (Start_X >= Txtr.Width)
                 {
                     break;
                 }
@@ -92,6 +89,7 @@ namespace GameFrame.Nodes.Elements
         {
             Script = text.ToCharArray();
             Body.Images.Clear();
+            Width = 0;
 
             // num tracks Body.Images, so it advances only when an image is added.
             int num = 0;
@@ -145,7 +143,7 @@ namespace GameFrame.Nodes.Elements
                 else
                 {
                     // Divided by FrameCount because a glyph's span covers every frame; the sum is
-                    // done in integers, so 47/4 gives 11.
+                    // done in integers, so 50/4 gives 12.
                     Line_H_Size += (Body.Images[Letter].CurrentAnimation.Framesets[0].End_X
                                     - Body.Images[Letter].CurrentAnimation.Framesets[0].Start_X)
                                     / FrameCount;
@@ -163,6 +161,13 @@ namespace GameFrame.Nodes.Elements
                 }
             }
             #endregion
+            foreach (float line in Line_H_Sizes)
+            {
+                if (Width < line)
+                {
+                    Width = line;
+                }
+            }
 
             int Next_Line = 0;
             Letter = 0;
@@ -213,13 +218,6 @@ namespace GameFrame.Nodes.Elements
                 // empty line between two newlines has width 0 and does not get its own step.
                 if (Next_Line < Line_H_Sizes.Count && Line_H_Size >= Line_H_Sizes[Next_Line])
                 {
-                    // Width only ever grows and is not reset, so after a shorter text is set it
-                    // keeps the widest line seen so far.
-                    if (Width < Line_H_Size)
-                    {
-                        Width = Line_H_Size;
-                    }
-
                     Cntr_V_Total_Size += Txtr.Height + V_Padding;
                     Line_H_Size = 0;
                     Next_Line += 1;
@@ -358,6 +356,7 @@ namespace GameFrame.Nodes.Elements
             {
                 frame.Texts.Add(this);
                 Parent_Frames.Add(frame);
+                Body.Parent_Frames.Add(frame);
             }
         }
 
@@ -365,6 +364,7 @@ namespace GameFrame.Nodes.Elements
         {
             frame.Texts.Remove(this);
             Parent_Frames.Remove(frame);
+            Body.Parent_Frames.Remove(frame);
         }
         
         public void Add_to_Camera(Camera camera)

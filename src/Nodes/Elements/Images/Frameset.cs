@@ -43,28 +43,16 @@ namespace GameFrame.Nodes.Elements.Images
 
         #region Assigned Collections
         #region Add Item
-        /// <summary>
-        /// Adds to the animation's list directly, bypassing Add_Frameset, so FrameCount is not
-        /// increased; the renderer then treats the animation as having fewer frames.
-        /// </summary>
         public void Add_to_Animation(Animation animation)
         {
-            if (!animation.Framesets.Contains(this))
-            {
-                animation.Framesets.Add(this);
-                Parent_Animations.Add(animation);
-            }
+            animation.Add_Frameset(this);
         }
         #endregion
 
         #region Remove Item
-        /// <summary>
-        /// Likewise leaves FrameCount unchanged when removing, unlike Animation.Remove_Frameset.
-        /// </summary>
         public void Remove_From_Animation(Animation animation)
         {
-            animation.Framesets.Remove(this);
-            Parent_Animations.Remove(animation);
+            animation.Remove_Frameset(this);
         }
         #endregion
         #endregion
