@@ -69,6 +69,12 @@ namespace GameFrame
         {
             if (IsActive)
             {
+                // Effect changes queued before this check apply first; one queued during this
+                // check waits, so an effect added now first fires on the next passing check.
+                foreach (EventEffect e in Effects_to_Add) Effects.Add(e);
+                foreach (EventEffect e in Effects_to_Remove) Effects.Remove(e); 
+                Effects_to_Add.Clear(); Effects_to_Remove.Clear();
+
                 // Groups are ORed together and the causes inside a group are ANDed; the first
                 // failing cause ends that group and the first passing group ends the search.
                 bool causegroup_active = true;
@@ -100,12 +106,6 @@ namespace GameFrame
                 // Execute effects.
                 if (effect_on || CauseGroups.Count == 0)
                     foreach (EventEffect e in Effects) e.Invoke();
-
-                // Effect changes queued during this check apply after the effects run, so an
-                // effect added now first fires on the next passing check.
-                foreach (EventEffect e in Effects_to_Add) Effects.Add(e);
-                foreach (EventEffect e in Effects_to_Remove) Effects.Remove(e); 
-                Effects_to_Add.Clear(); Effects_to_Remove.Clear();
             }
         }
 

@@ -76,15 +76,12 @@ namespace GameFrame
         /// InvalidCastException here.
         /// </summary>
         public void Obtain_Sources() { Media_Sources = (List<MediaSource>)MediaSource.GetAvailableMediaSources(); }
-        public void Obtain_Libraries() { foreach (MediaSource source in Media_Sources) Media_Libraries.Add(new MediaLibrary(source)); }
-        /// <summary>
-        /// Each Obtain_ call appends without clearing, so calling one twice lists every item twice.
-        /// </summary>
-        public void Obtain_Songs() { foreach (MediaLibrary library in Media_Libraries) foreach (Song song in library.Songs) Songs.Add(song); }
-        public void Obtain_Artists() { foreach (MediaLibrary library in Media_Libraries) foreach (Artist artist in library.Artists) Artists.Add(artist); }
-        public void Obtain_Albums() { foreach (MediaLibrary library in Media_Libraries) foreach (Album album in library.Albums) Albums.Add(album); }
-        public void Obtain_Genres() { foreach (MediaLibrary library in Media_Libraries) foreach (Genre genre in library.Genres) Genres.Add(genre); }
-        public void Obtain_Playlists() { foreach (MediaLibrary library in Media_Libraries) foreach (Playlist playlist in library.Playlists) Playlists.Add(playlist); }
-        public void Obtain_Pictures() { foreach (MediaLibrary library in Media_Libraries) foreach (Picture picture in library.Pictures) Pictures.Add(picture); }
+        public void Obtain_Libraries() { Media_Libraries.Clear(); foreach (MediaSource source in Media_Sources) Media_Libraries.Add(new MediaLibrary(source)); }
+        public void Obtain_Songs() { Songs.Clear(); foreach (MediaLibrary library in Media_Libraries) foreach (Song song in library.Songs) Songs.Add(song); }
+        public void Obtain_Artists() { Artists.Clear(); foreach (MediaLibrary library in Media_Libraries) foreach (Artist artist in library.Artists) Artists.Add(artist); }
+        public void Obtain_Albums() { Albums.Clear(); foreach (MediaLibrary library in Media_Libraries) foreach (Album album in library.Albums) Albums.Add(album); }
+        public void Obtain_Genres() { Genres.Clear(); foreach (MediaLibrary library in Media_Libraries) foreach (Genre genre in library.Genres) Genres.Add(genre); }
+        public void Obtain_Playlists() { Playlists.Clear(); foreach (MediaLibrary library in Media_Libraries) foreach (Playlist playlist in library.Playlists) Playlists.Add(playlist); }
+        public void Obtain_Pictures() { Pictures.Clear(); foreach (MediaLibrary library in Media_Libraries) foreach (Picture picture in library.Pictures) Pictures.Add(picture); }
     }
 }

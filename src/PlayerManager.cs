@@ -76,6 +76,7 @@ namespace GameFrame
             // The sign-in screen has closed once the Guide is hidden; an unchanged count of
             // signed-in gamers means nobody signed in.
             if (GettingProfile == true && Guide.IsVisible == false)
+            {
                 if (Gamer.SignedInGamers.Count == LastPlayerCount)
                 {
                     // PlayerSigningIn is set by Load_Profile before GettingProfile becomes true,
@@ -83,8 +84,9 @@ namespace GameFrame
                     if (PlayerSigningIn.Profile_Storage == null)
                         Guide.BeginShowMessageBox(PlayerSigningIn.Controller.Index, "No Profile", "Some features may be disabled for Controller " + PlayerSigningIn.Controller.Index +
                         " if a profile is not selected for it. Do you wish to continue?", new String[] { "Yes", "No" }, 1, MessageBoxIcon.Warning, new AsyncCallback(No_Profile_Warning), null);
-                    GettingProfile = false;
                 }
+                GettingProfile = false;
+            }
         }
         public void No_Profile_Warning(IAsyncResult result)
         {

@@ -54,7 +54,7 @@ namespace GameFrame
         private StorageContainer Container;
         private string ContainerName;
         /// <summary>
-        /// Holds the last object read or written; a failed load returns whatever was left here.
+        /// Holds the last object read or written; each load clears it before it reads.
         /// </summary>
         private object Data;
         private Type DataType;
@@ -488,13 +488,13 @@ namespace GameFrame
 
 
         /// <summary>
-        /// Throws when Current_Storage is null. If the file is missing, returns the previous Data,
-        /// not null.
+        /// Throws when Current_Storage is null. If the file is missing, returns null.
         /// </summary>
         private object Loader(Type data_type, string file_name)
         {
             FileName = file_name;
             DataType = data_type;
+            Data = null;
 
 
             if (Current_Storage.IsConnected)
@@ -609,8 +609,8 @@ namespace GameFrame
         }
 
         /// <summary>
-        /// Each name is read from "&lt;container&gt;/&lt;name&gt;.sav". A missing file repeats the
-        /// previous Data in the result, which stays in step with file_name.
+        /// Each name is read from "&lt;container&gt;/&lt;name&gt;.sav". A missing file holds null
+        /// in its place in the result, which stays in step with file_name.
         /// </summary>
         private object[] Loader(Type data_type, string[] file_name)
         {
@@ -626,7 +626,7 @@ namespace GameFrame
 
                 foreach (string name in FileNames)
                 {
-
+                    Data = null;
 
                     if (Open_File(Path.Combine(Container.Path, name + ".sav")))
                     {

@@ -579,12 +579,9 @@ public static class Tool
     }
 
 
-    /// <summary>
-    /// Returns total milliseconds, not seconds.
-    /// </summary>
     public static float GetSeconds(TimeSpan time_span)
     {
-        return ((float)time_span.TotalMilliseconds);
+        return ((float)time_span.TotalSeconds);
     }
 
 

@@ -111,12 +111,12 @@ namespace GameFrame.Tests
             Player player = Manager.Player_Manager.Players[0];
 
             // No: the box closes on its focus button, and the sign-in pane comes back.
-            Update(4);
+            Update(3);
             Assert.Equal(2, Shown("sign-in shown"));
             Assert.Equal(1, Shown("No Profile"));
             Assert.True(player.WantsProfile);
 
-            // A gamer signs in on the player's index and becomes its profile.
+            // A gamer signs in at that pane on the player's index and becomes its profile.
             Gamer.SignedInGamers.Add(new SignedInGamer(PlayerIndex.One, "Ada"));
             Update(3);
             Assert.Equal("Ada", player.Profile.Gamertag);
@@ -130,6 +130,16 @@ namespace GameFrame.Tests
             Assert.Null(player.Profile);
             Assert.Null(player.Profile_Storage);
             Assert.Equal(panes + 1, Shown("sign-in shown"));
+
+            // Signed in at the pane with no storage device, then out: the pane comes back, not the box.
+            Guide.PicksStorageDevice = false;
+            Gamer.SignedInGamers.Add(new SignedInGamer(PlayerIndex.One, "Ada"));
+            Update(3);
+            Gamer.SignedInGamers.Clear();
+            panes = Shown("sign-in shown");
+            Update(2);
+            Assert.Equal(panes + 1, Shown("sign-in shown"));
+            Assert.Equal(1, Shown("No Profile"));
 
             // Yes: the player goes on without a profile and is not asked again.
             Guide.MessageBoxAnswer = 0;

@@ -26,7 +26,7 @@ namespace GameFrame.Tests
             Event either = new Event();
             either.Add_CauseGroup(new CauseGroup(new[] { Yes, No }));
             either.Add_CauseGroup(new CauseGroup(new[] { Yes }));
-            Assert.Equal(1, Fires(either));
+            Assert.Equal(2, Fires(either));
 
             Event only_failing = new Event();
             only_failing.Add_CauseGroup(new CauseGroup(new[] { Yes, No }));
@@ -35,7 +35,11 @@ namespace GameFrame.Tests
             only_failing.Add_CauseGroup(off);
             Assert.Equal(0, Fires(only_failing));
 
-            Assert.Equal(1, Fires(new Event()));
+            Assert.Equal(2, Fires(new Event()));
+            bool first_check = true;
+            Event once = new Event();
+            once.Add_CauseGroup(new CauseGroup(new EventCause[] { delegate { bool held = first_check; first_check = false; return held; } }));
+            Assert.Equal(1, Fires(once));
             Event inactive = new Event();
             inactive.IsActive = false;
             Assert.Equal(0, Fires(inactive));
@@ -50,9 +54,6 @@ namespace GameFrame.Tests
             List<string> ran = new List<string>();
             first.Add_Effect(delegate { ran.Add("first"); late.Add_to_Manager(manager); first.Remove_From_Manager(manager); });
             late.Add_Effect(delegate { ran.Add("late"); });
-            // An effect joins its event at the end of a check, so each is checked once to hold it.
-            first.Check();
-            late.Check();
             first.Add_to_Manager(manager);
 
             manager.Update();

@@ -20,30 +20,31 @@ namespace GameFrame.Tests
             return string.Join(",", items.Select(item => item.Name));
         }
 
-        [Fact]
-        public void The_manager_gathers_what_the_media_library_holds()
+        static string Gather(MediaManager media)
         {
-            Lay("Music/Rock/Ann/First/one.mp3");
-            Lay("Music/Jazz/Bob/Second/two.wav");
-            Lay("Playlists/drive.m3u");
-            Lay("Pictures/cover.png");
-            MediaManager media = new MediaManager();
             media.Obtain_Songs();
             media.Obtain_Artists();
             media.Obtain_Albums();
             media.Obtain_Genres();
             media.Obtain_Playlists();
             media.Obtain_Pictures();
+            return string.Join(" ", Names(media.Song_Collection), Names(media.Artist_Collection), Names(media.Album_Collection),
+                Names(media.Genre_Collection), Names(media.Playlist_Collection), Names(media.Picture_Collection));
+        }
 
-            Assert.Equal("two,one", Names(media.Song_Collection));
-            Assert.Equal("Bob,Ann", Names(media.Artist_Collection));
-            Assert.Equal("Second,First", Names(media.Album_Collection));
-            Assert.Equal("Jazz,Rock", Names(media.Genre_Collection));
-            Assert.Equal("drive", Names(media.Playlist_Collection));
-            Assert.Equal("cover", Names(media.Picture_Collection));
+        [Fact]
+        public void The_manager_gathers_what_the_media_library_holds_once_each_time()
+        {
+            Lay("Music/Rock/Ann/First/one.mp3");
+            Lay("Music/Jazz/Bob/Second/two.wav");
+            Lay("Playlists/drive.m3u");
+            Lay("Pictures/cover.png");
+            MediaManager media = new MediaManager();
 
-            media.Obtain_Songs();
-            Assert.Equal("two,one,two,one", Names(media.Song_Collection));
+            Assert.Equal("two,one Bob,Ann Second,First Jazz,Rock drive cover", Gather(media));
+            media.Obtain_Sources();
+            media.Obtain_Libraries();
+            Assert.Equal("two,one Bob,Ann Second,First Jazz,Rock drive cover", Gather(media));
         }
 
         [Fact]

@@ -61,7 +61,7 @@ namespace GameFrame.Tests
             global.Add_Effect(delegate { fired++; });
             global.Add_to_Manager(manager.Event_Manager);
 
-            // The event joins on the first pass and its effect on the second, so it fires on the third.
+            // The event joins after the first pass, so it fires on the second and the third.
             Guide.IsVisible = true;
             manager.Update(TestGame.Tick);
             manager.Update(TestGame.Tick);
@@ -69,7 +69,7 @@ namespace GameFrame.Tests
 
             Assert.Equal(0, scene.dt());
             Assert.DoesNotContain(queued, manager.Scenes);
-            Assert.Equal(1, fired);
+            Assert.Equal(2, fired);
 
             Guide.IsVisible = false;
             manager.Update(TestGame.Tick);

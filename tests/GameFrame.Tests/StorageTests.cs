@@ -116,9 +116,10 @@ namespace GameFrame.Tests
             Storage.Delete_SaveFile(Player_One, "own");
             Assert.False(Storage.File_Exists(Player_One, "own"));
 
-            // A missing file leaves the last data read in place.
-            object last = Storage.Load(Player_One, typeof(Progress), "more");
-            Assert.Same(last, Storage.Load(Player_One, typeof(Progress), "gone"));
+            // A missing file loads as null, alone or in its place among several.
+            Assert.NotNull(Storage.Load(Player_One, typeof(Progress), "more"));
+            Assert.Null(Storage.Load(Player_One, typeof(Progress), "gone"));
+            Assert.Equal(new[] { false, true }, Storage.Load(Player_One, typeof(Progress), new[] { "more", "gone" }).Select(d => d == null));
         }
     }
 }

@@ -53,6 +53,7 @@ namespace GameFrame.Tests
             Assert.Equal(50, Tool.GetFPS(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(20))), 3);
             Assert.Equal(1500, Tool.Milliseconds_from_Seconds(1.5f));
             Assert.Equal(2500, Tool.GetMilliseconds(TimeSpan.FromSeconds(2.5)));
+            Assert.Equal(3, Tool.GetSeconds(TimeSpan.FromSeconds(3)));
         }
 
         [Fact]
