@@ -141,6 +141,8 @@ namespace GameFrame
 		{ SessionProperties = session_properties; }
 		public NetworkSessionProperties Get_NetworkSessionProperties()
 		{ return SessionProperties; }
+		public NetworkSession Get_Session()
+		{ return Session; }
 		#endregion
 	}
 }

@@ -31,9 +31,13 @@ namespace GameFrame.Renderers
 
         public void Process(Camera camera)
         {
-            // The loop body is empty, so sounds are only enumerated.
+            // Each cue is placed in 3D from the sound's position, heard from the middle of what the
+            // camera sees.
             foreach (Sound sound in camera.Sounds)
             {
+                Emitter.Position = sound.Pos;
+                Listener.Position = camera.View.Pos;
+                sound.AudioCue.Apply3D(Listener, Emitter);
             }
         }
     }

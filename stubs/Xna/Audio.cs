@@ -1,6 +1,7 @@
 // Stand-in for XNA Framework 3.1's Microsoft.Xna.Framework.Audio namespace (an audio device
 // stand-in: no sound is heard). The XACT engine and banks only check that their files exist; cues
-// keep their play state and variables, and a sound bank keeps (stand-in) every cue it gave out.
+// keep their play state, variables and (stand-in) the positions of their last 3D placing, and a
+// sound bank keeps (stand-in) every cue it gave out.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,6 +63,16 @@ namespace Microsoft.Xna.Framework.Audio
         public void Stop(AudioStopOptions options) { IsPlaying = false; }
         public void SetVariable(string name, float value) { variables[name] = value; }
         public float GetVariable(string name) { return variables[name]; }
+
+        /// <summary>(stand-in) Where the listener and the emitter were at the last Apply3D.</summary>
+        public Vector3 ListenerPosition { get; private set; }
+        public Vector3 EmitterPosition { get; private set; }
+
+        public void Apply3D(AudioListener listener, AudioEmitter emitter)
+        {
+            ListenerPosition = listener.Position;
+            EmitterPosition = emitter.Position;
+        }
     }
 
     /// <summary>A placeholder for a sound effect: it holds the asset it was loaded from.</summary>
@@ -71,7 +82,7 @@ namespace Microsoft.Xna.Framework.Audio
         internal SoundEffect(string asset) { Asset = asset; }
     }
 
-    public class AudioEmitter { }
-    public class AudioListener { }
+    public class AudioEmitter { public Vector3 Position { get; set; } }
+    public class AudioListener { public Vector3 Position { get; set; } }
     public enum AudioStopOptions { Immediate }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Microsoft.Xna.Framework.Net;
 using Xunit;
 
@@ -8,11 +7,6 @@ namespace GameFrame.Tests
     // Job 19: network sessions, with two NetworkManagers as two games would use them.
     public class NetworkTests : StandInTest
     {
-        static NetworkSession Session_Of(NetworkManager manager)
-        {
-            return (NetworkSession)typeof(NetworkManager).GetField("Session", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
-        }
-
         static NetworkSessionProperties Properties(int game, int? mode = null)
         {
             NetworkSessionProperties properties = new NetworkSessionProperties();
@@ -28,6 +22,7 @@ namespace GameFrame.Tests
             NetworkManager host = new NetworkManager(), guest = new NetworkManager();
             host.Set_NetworkSessionProperties(Properties(game, 1));
             host.Set_MaxGamers(2);
+            Assert.Null(host.Get_Session());
             host.Create_Session();
             NetworkSession.Create(NetworkSessionType.SystemLink, 1, 8, 0, Properties(game, 1));
             NetworkSession.Create(NetworkSessionType.PlayerMatch, 1, 8, 0, Properties(game, 2));
@@ -44,12 +39,12 @@ namespace GameFrame.Tests
             host.Update();
             host.Update();
             Assert.Equal(0, started);
-            Session_Of(host).LocalGamers[0].IsReady = true;
-            Session_Of(guest).LocalGamers[0].IsReady = true;
+            host.Get_Session().LocalGamers[0].IsReady = true;
+            guest.Get_Session().LocalGamers[0].IsReady = true;
             for (int update = 0; update < 3; update++) host.Update();
             Assert.Equal(1, started);
 
-            LocalNetworkGamer guest_gamer = Session_Of(guest).LocalGamers[0], host_gamer = Session_Of(host).LocalGamers[0];
+            LocalNetworkGamer guest_gamer = guest.Get_Session().LocalGamers[0], host_gamer = host.Get_Session().LocalGamers[0];
             Assert.True(guest_gamer.IsDataAvailable);
             Assert.False(host_gamer.IsDataAvailable);
             guest.Update();

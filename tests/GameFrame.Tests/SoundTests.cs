@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Xunit;
 
+using GameFrame.Nodes.Elements;
+
 namespace GameFrame.Tests
 {
-    // Job 20: sound. (Sound elements on cameras and layers are in NodeGraphTests.)
+    // Job 20: sound. (Adding Sound elements to cameras and layers is in NodeGraphTests.)
     public class SoundTests
     {
         static SoundComponent Component(TestGame game)
@@ -63,6 +66,28 @@ namespace GameFrame.Tests
             Assert.Equal(12, cue.GetVariable("Pitch"));
             SoundComponent.SetPitch(cue, -3);
             Assert.Equal(-12, cue.GetVariable("Pitch"));
+        }
+
+        [Fact]
+        public void Sounds_on_the_system_screen_are_placed_in_3D_and_heard_from_the_view()
+        {
+            TestGame game = new TestGame(1);
+            SoundComponent bank = Component(game);
+            Sound step = null, bell = null;
+            game.On_Initialize = g =>
+            {
+                step = new Sound(bank.GetCue("step")) { Pos = new Vector3(1, 2, 0) };
+                bell = new Sound(bank.GetCue("bell")) { Pos = new Vector3(30, 40, 5) };
+                step.Add_to_Camera(g.Scene_Manager.SystemScreen);
+                bell.Add_to_Camera(g.Scene_Manager.SystemScreen);
+                g.Scene_Manager.SystemScreen.View.Pos = new Vector3(10, 20, 0);
+            };
+            game.Run();
+
+            Assert.Equal(new Vector3(1, 2, 0), step.AudioCue.EmitterPosition);
+            Assert.Equal(new Vector3(30, 40, 5), bell.AudioCue.EmitterPosition);
+            Assert.Equal(new Vector3(10, 20, 0), step.AudioCue.ListenerPosition);
+            Assert.Equal(new Vector3(10, 20, 0), bell.AudioCue.ListenerPosition);
         }
 
         [Fact]
