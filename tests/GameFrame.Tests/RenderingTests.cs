@@ -23,25 +23,12 @@ namespace GameFrame.Tests
             return image;
         }
 
-        /// <summary>A scene with one camera, run for one frame.</summary>
-        static TestGame Shoot(System.Action<TestGame, Camera> build)
-        {
-            return TestGame.Play(1, game =>
-            {
-                Scene scene = new Scene(game.Scene_Manager, "scene");
-                game.Scene_Manager.Add_Scene(scene);
-                Camera camera = new Camera();
-                camera.Add_to_Scene(scene);
-                build(game, camera);
-            });
-        }
-
         [Fact]
         public void Each_camera_draws_back_to_front_into_its_own_target_and_the_system_screen_shows_them()
         {
             Camera near = null, far = null;
             Image back = null, front = null, other = null;
-            TestGame game = Shoot((g, camera) =>
+            TestGame game = TestGame.Shoot((g, camera) =>
             {
                 near = camera;
                 Layer layer = new Layer();
@@ -71,7 +58,7 @@ namespace GameFrame.Tests
         {
             Image inside = null, beyond = null, behind = null;
             Camera shot = null;
-            TestGame game = Shoot((g, camera) =>
+            TestGame game = TestGame.Shoot((g, camera) =>
             {
                 shot = camera;
                 Layer raised = new Layer();
@@ -95,7 +82,7 @@ namespace GameFrame.Tests
         public void Draws_take_the_inherited_tint_and_opacity_and_the_background_clears_as_set()
         {
             Camera shot = null;
-            TestGame game = Shoot((g, camera) =>
+            TestGame game = TestGame.Shoot((g, camera) =>
             {
                 shot = camera;
                 Image image = Picture(g, 0);
@@ -124,7 +111,7 @@ namespace GameFrame.Tests
         {
             Camera shot = null;
             Animation cycle = new Animation();
-            TestGame game = Shoot((g, camera) =>
+            TestGame game = TestGame.Shoot((g, camera) =>
             {
                 shot = camera;
                 Image image = new Image(new Texture2D(g.GraphicsDevice, 32, 32));
@@ -150,7 +137,7 @@ namespace GameFrame.Tests
         public void A_frame_set_on_a_stopped_image_holds_and_framesets_added_from_their_side_count()
         {
             Image image = null;
-            TestGame game = Shoot((g, camera) =>
+            TestGame game = TestGame.Shoot((g, camera) =>
             {
                 image = new Image(new Texture2D(g.GraphicsDevice, 32, 16));
                 Animation cycle = new Animation();
@@ -197,7 +184,7 @@ namespace GameFrame.Tests
         public void The_debug_overlay_draws_each_string_and_its_shadow_for_one_frame()
         {
             Camera shot = null;
-            TestGame game = Shoot((g, camera) =>
+            TestGame game = TestGame.Shoot((g, camera) =>
             {
                 shot = camera;
                 camera.Debugging = true;

@@ -8,6 +8,7 @@ using Microsoft.Xna.Framework.Storage;
 using Xunit;
 
 using GameFrame;
+using GameFrame.Nodes.Devices;
 
 // The XNA stand-in keeps static state (pads, Guide, gamers), so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -58,6 +59,19 @@ namespace GameFrame.Tests
             TestGame game = new TestGame(frames) { On_Initialize = initialize, On_Update = update };
             game.Run();
             return game;
+        }
+
+        /// <summary>Runs a game with one scene and one camera, built in Initialize, for one frame.</summary>
+        public static TestGame Shoot(Action<TestGame, Camera> build)
+        {
+            return Play(1, game =>
+            {
+                Scene scene = new Scene(game.Scene_Manager, "scene");
+                game.Scene_Manager.Add_Scene(scene);
+                Camera camera = new Camera();
+                camera.Add_to_Scene(scene);
+                build(game, camera);
+            });
         }
 
         /// <summary>A frame of game time, for tests that step a SceneManager by hand.</summary>

@@ -18,11 +18,7 @@ namespace GameFrame.Tests
         /// </summary>
         static Text Write(Alignment h_align, Alignment v_align, string script)
         {
-            Texture2D strip = new Texture2D(null, 11, 4);
-            Color[] pixels = Enumerable.Repeat(Color.White, 44).ToArray();
-            pixels[3] = pixels[10] = new Color(0, 255, 0);
-            strip.SetData(pixels);
-            Text text = new Text(strip);
+            Text text = new Text(Strip(11, 3, 10));
             text.H_Align = h_align;
             text.V_Align = v_align;
             text.H_Padding = 1;
@@ -30,6 +26,16 @@ namespace GameFrame.Tests
             text.Set_CharacterChart('\n', "ABX", 1);
             text.Set_Text(script);
             return text;
+        }
+
+        /// <summary>A white strip 4 pixels high with a marker pixel at each given column.</summary>
+        static Texture2D Strip(int width, params int[] markers)
+        {
+            Texture2D strip = new Texture2D(null, width, 4);
+            Color[] pixels = Enumerable.Repeat(Color.White, width * 4).ToArray();
+            foreach (int marker in markers) pixels[marker] = new Color(0, 255, 0);
+            strip.SetData(pixels);
+            return strip;
         }
 
         static string Layout(Text text)
@@ -42,12 +48,9 @@ namespace GameFrame.Tests
         {
             Text text = null;
             Camera shot = null;
-            TestGame.Play(1, game =>
+            TestGame.Shoot((game, camera) =>
             {
-                Scene scene = new Scene(game.Scene_Manager, "scene");
-                game.Scene_Manager.Add_Scene(scene);
-                shot = new Camera();
-                shot.Add_to_Scene(scene);
+                shot = camera;
                 text = Write(Alignment.Left, Alignment.Top, "AB\nB");
                 text.Add_to_Camera(shot);
             });
@@ -73,18 +76,11 @@ namespace GameFrame.Tests
         [Fact]
         public void A_looping_text_steps_through_its_glyph_frames()
         {
-            Texture2D strip = new Texture2D(null, 5, 4);
-            Color[] pixels = Enumerable.Repeat(Color.White, 20).ToArray();
-            pixels[4] = new Color(0, 255, 0);
-            strip.SetData(pixels);
             Camera shot = null;
-            TestGame game = TestGame.Play(1, g =>
+            TestGame game = TestGame.Shoot((g, camera) =>
             {
-                Scene scene = new Scene(g.Scene_Manager, "scene");
-                g.Scene_Manager.Add_Scene(scene);
-                shot = new Camera();
-                shot.Add_to_Scene(scene);
-                Text text = new Text(strip);
+                shot = camera;
+                Text text = new Text(Strip(5, 4));
                 text.Set_CharacterChart('\n', "A", 2);
                 text.Set_Text("A");
                 text.Loop();
@@ -103,12 +99,9 @@ namespace GameFrame.Tests
         public void Letters_of_a_text_in_a_frame_inherit_the_frame_as_its_images_do()
         {
             Camera shot = null;
-            TestGame.Play(1, game =>
+            TestGame.Shoot((game, camera) =>
             {
-                Scene scene = new Scene(game.Scene_Manager, "scene");
-                game.Scene_Manager.Add_Scene(scene);
-                shot = new Camera();
-                shot.Add_to_Scene(scene);
+                shot = camera;
                 Frame frame = new Frame();
                 frame.Pos.X = 50;
                 frame.Color.r = 0.5f;
