@@ -33,10 +33,10 @@ namespace GameFrame.Renderers
         {
             // Each cue is placed in 3D from the sound's position, heard from the middle of what the
             // camera sees.
+            Listener.Position = camera.View.Pos;
             foreach (Sound sound in camera.Sounds)
             {
                 Emitter.Position = sound.Pos;
-                Listener.Position = camera.View.Pos;
                 sound.AudioCue.Apply3D(Listener, Emitter);
             }
         }
