@@ -65,9 +65,11 @@ namespace GameFrame.Tests
         }
 
         [Fact]
-        public void Alignment_offsets_each_line_and_characters_off_the_chart_are_dropped()
+        public void Alignment_offsets_each_line_empty_lines_take_a_step_and_characters_off_the_chart_are_dropped()
         {
             Assert.Equal("-5,-6 -1,-6 -3,0", Layout(Write(Alignment.Center, Alignment.Center, "AB\nB")));
+            Assert.Equal("-1.5,-9 -3,3", Layout(Write(Alignment.Center, Alignment.Center, "A\n\nB")));
+            Assert.Equal("0,6", Layout(Write(Alignment.Left, Alignment.Top, "\nB")));
             Text right = Write(Alignment.Right, Alignment.Bottom, "AXB\nB");
             Assert.Equal("-10,-12 -6,-12 -6,-6", Layout(right));
             Assert.Equal("AB\nB", right.Get_Text());

@@ -205,22 +205,14 @@ namespace GameFrame.Nodes.Elements
 
             foreach (Elements.Image letter in Body.Images)
             {
-                letter.Pos.X = Cntr_H_Line_Offset + Line_H_Size;
-                letter.Pos.Y = Cntr_V_Line_Offset + Cntr_V_Total_Size;
-
-                letter.Pos_Cntr.X = 0;
-                letter.Pos_Cntr.Y = 0;
-
-                Line_H_Size += (letter.CurrentAnimation.Framesets[0].End_X 
-                                - letter.CurrentAnimation.Framesets[0].Start_X)
-                               / FrameCount + H_Padding;
-                // A line is closed when its running width reaches the width measured for it; an
-                // empty line between two newlines has width 0 and does not get its own step.
-                if (Next_Line < Line_H_Sizes.Count && Line_H_Size >= Line_H_Sizes[Next_Line])
+                // Letter walks Script: each newline before this letter closes a line, an empty
+                // line between two newlines too, so the letter starts the line it belongs to.
+                while (Script[Letter] == NewLine)
                 {
                     Cntr_V_Total_Size += Txtr.Height + V_Padding;
                     Line_H_Size = 0;
                     Next_Line += 1;
+                    Letter++;
                     if (Next_Line < Line_H_Sizes.Count)
                     {
                         switch (H_Align)
@@ -237,6 +229,16 @@ namespace GameFrame.Nodes.Elements
                         }
                     }
                 }
+                Letter++;
+                letter.Pos.X = Cntr_H_Line_Offset + Line_H_Size;
+                letter.Pos.Y = Cntr_V_Line_Offset + Cntr_V_Total_Size;
+
+                letter.Pos_Cntr.X = 0;
+                letter.Pos_Cntr.Y = 0;
+
+                Line_H_Size += (letter.CurrentAnimation.Framesets[0].End_X 
+                                - letter.CurrentAnimation.Framesets[0].Start_X)
+                               / FrameCount + H_Padding;
             }
             #endregion
         }
