@@ -32,7 +32,10 @@ namespace GameFrame
                     scene_manager.Game_Data.Sprite_Batch.DrawString(debug_font, info_data, info.Pos, Color.White);
                 }
                 scene_manager.Game_Data.Sprite_Batch.End();
-                // Cleared after drawing, so each entry shows for one frame only.
+            }
+            // Cleared after each display, drawn or not, so each entry lasts one frame only.
+            if (Info != null)
+            {
                 Info.Clear();
             }
         }

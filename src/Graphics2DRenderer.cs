@@ -301,6 +301,11 @@ namespace GameFrame
                         {
                             camera.Debug.Display(this.Scene_Manager);
                         }
+                        else if (camera.Debug.Info != null)
+                        {
+                            // Strings added while debugging is off last one frame, as when on.
+                            camera.Debug.Info.Clear();
+                        }
 
                         // reset render target
                         if (camera.Equals(this.Scene_Manager.SystemScreen) == false)

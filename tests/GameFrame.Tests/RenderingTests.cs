@@ -200,6 +200,20 @@ namespace GameFrame.Tests
 
             game.Scene_Manager.Render();
             Assert.Empty(shot.Render_Target.GetTexture().Drawn);
+
+            // Strings added while the overlay is off are not kept for when it is back on.
+            shot.Debug.IsActive = false;
+            shot.Debug.Add_Data("Off: ", "1", 0, 0);
+            game.Scene_Manager.Render();
+            shot.Debug.IsActive = true;
+            game.Scene_Manager.Render();
+            Assert.Empty(shot.Render_Target.GetTexture().Drawn);
+            shot.Debugging = false;
+            shot.Debug.Add_Data("Off: ", "2", 0, 0);
+            game.Scene_Manager.Render();
+            shot.Debugging = true;
+            game.Scene_Manager.Render();
+            Assert.Empty(shot.Render_Target.GetTexture().Drawn);
         }
     }
 }
