@@ -168,9 +168,9 @@ namespace GameFrame
                                     Request_Profile_Storage(player);
                                 }
 
-                                // If It Has Been Requested And The Result Has Completed
+                                // If It Has Been Requested For This Player And The Result Has Completed
                                 if (ProfileStorageRequested && ProfileStorageResult.IsCompleted &&
-                                    !player.NoStorage)
+                                    ProfileStorageResult.AsyncState == player && !player.NoStorage)
                                 {
                                     // Store The Storage Device
                                     player.Profile_Storage = Guide.EndShowStorageDeviceSelector(ProfileStorageResult);
@@ -231,9 +231,8 @@ namespace GameFrame
                                 }
                             }
 
-                            // Set even when no controller is there to show the box; then it stays
-                            // true and blocks later lost-device checks.
-                            StorageLostWarning = true;
+                            // Set only when a box was shown, since its callback is what clears it.
+                            StorageLostWarning = Player_Manager.Players.Count > 0 || Controller_Manager.Controllers.Count > 0;
                         }
                         else // If the player has already said no, delete stored storage device info to save memory space.
                         {
@@ -670,8 +669,9 @@ namespace GameFrame
             if (!Guide.IsVisible && !ProfileStorageRequested)
             {
                 ProfileStorageRequested = true;
-                // Bound to the player's controller so the device is chosen for that profile.
-                ProfileStorageResult = Guide.BeginShowStorageDeviceSelector(player.Controller.Index, null, null);
+                // Bound to the player's controller so the device is chosen for that profile; the
+                // player rides along as the state, so the result goes to that player alone.
+                ProfileStorageResult = Guide.BeginShowStorageDeviceSelector(player.Controller.Index, null, player);
             }
         }
 
@@ -703,12 +703,8 @@ namespace GameFrame
                         return true;
                     }
 
+                    Dispose_Container();
                 }
-
-
-                // Also reached when the device was not connected, so Container is a container
-                // opened earlier and is disposed again.
-                Dispose_Container();
             }
 
             return false;
@@ -893,7 +889,18 @@ namespace GameFrame
         {
             XmlSerializer Serializer = new XmlSerializer(DataType);
 
-            Object deserialized = Serializer.Deserialize(CurrentFile);
+            Object deserialized;
+            try
+            {
+                deserialized = Serializer.Deserialize(CurrentFile);
+            }
+            catch
+            {
+                // A file that does not read still lets go of the file and its container.
+                Close_File();
+                Dispose_Container();
+                throw;
+            }
 
             // applies the deserialized data onto the desired game-types
             Data = deserialized;

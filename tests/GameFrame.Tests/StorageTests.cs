@@ -57,6 +57,7 @@ namespace GameFrame.Tests
         {
             Update();
             Storage.General_Storage.IsConnected = false;
+            Assert.False(Storage.File_Exists("slot"));
             Update(3);
             Assert.Equal(1, Shown("Storage Device Lost"));
             Assert.True(Storage.General_Storage.IsConnected);
