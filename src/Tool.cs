@@ -650,6 +650,15 @@ public static class Tool
 
             // The camera's own rendering image goes through the same detach as any other image.
             Dispose(camera.Rendering);
+
+            // The render target's GPU resources are let go here, on the game's thread, and
+            // made anew by the renderer if the camera is used again.
+            if (camera.Render_Target != null)
+            {
+                camera.Render_Target.GetTexture().Dispose();
+                camera.Render_Target.Dispose();
+                camera.Render_Target = null;
+            }
         {
             Scene[] scenes = camera.Parent_Scenes.ToArray();
             foreach (Scene scene in scenes)

@@ -66,19 +66,6 @@ namespace GameFrame.Nodes.Devices
             Depth = .5f;
         }
 
-        /// <summary>
-        /// The finalizer runs on the finalizer thread, so this disposes the render target's GPU
-        /// resources outside the graphics thread.
-        /// </summary>
-        ~Camera()
-        {
-            if (Render_Target != null)
-            {
-                Render_Target.GetTexture().Dispose();
-                Render_Target.Dispose();
-            }
-        }
-
         #region Add_Remove
 
         /// <summary>
@@ -101,14 +88,17 @@ namespace GameFrame.Nodes.Devices
         }
 
         /// <summary>
-        /// Unlike adding, removal does not take the scene's lock.
+        /// Takes the same two locks as adding, in the same order.
         /// </summary>
         public void Remove_From_Scene(Scene scene)
         {
             lock (this)
             {
-                scene.Cameras.Remove(this);
-                Parent_Scenes.Remove(scene);
+                lock (scene)
+                {
+                    scene.Cameras.Remove(this);
+                    Parent_Scenes.Remove(scene);
+                }
             }
         }
 
@@ -175,26 +165,30 @@ namespace GameFrame.Nodes.Devices
             }
         }
 
-        /// <summary>
-        /// Text and sound changes are made without the lock the other lists use.
-        /// </summary>
         public void Add_Text(Elements.Text element)
         {
-            if (!Texts.Contains(element))
+            lock (this)
             {
-                Texts.Add(element);
-                element.Parent_Cameras.Add(this);
+                if (!Texts.Contains(element))
+                {
+                    Texts.Add(element);
+                    element.Parent_Cameras.Add(this);
+                }
             }
         }
 
         public void Remove_Text(Elements.Text element)
         {
-			Texts.Remove(element);
-            element.Parent_Cameras.Remove(this);
+            lock (this)
+            {
+                Texts.Remove(element);
+                element.Parent_Cameras.Remove(this);
+            }
         }
         
 		/// <summary>
-		/// Sounds keep no back-link to the camera, so removal only touches this list.
+		/// Sounds keep no back-link to the camera, so removal only touches this list. Sound
+		/// changes are made without the lock the other lists use.
 		/// </summary>
 		public void Add_Sound(Elements.Sound element)
 		{

@@ -162,14 +162,17 @@ namespace GameFrame.Nodes.Elements
 
         #region Remove Item
         /// <summary>
-        /// Locks only the image, not the camera that Add_to_Camera also locks.
+        /// Locks the camera and then this image, the order in which the renderer takes them.
         /// </summary>
         public void Remove_From_Camera(Camera camera)
         {
-            lock (this)
+            lock (camera)
             {
-                camera.Images.Remove(this);
-                Parent_Cameras.Remove(camera);
+                lock (this)
+                {
+                    camera.Images.Remove(this);
+                    Parent_Cameras.Remove(camera);
+                }
             }
         }
         #endregion
