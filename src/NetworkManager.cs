@@ -80,9 +80,9 @@ namespace GameFrame
 			{
 				Session.Update();
 
-				// Only the host starts the game, and only once every gamer has marked themselves
-				// ready.
-				if (Session.IsHost && Session.IsEveryoneReady) { Session.StartGame(); }
+				// Only the host starts the game, from the lobby, and only once every gamer has
+				// marked themselves ready.
+				if (Session.IsHost && Session.SessionState == NetworkSessionState.Lobby && Session.IsEveryoneReady) { Session.StartGame(); }
 
 				NetworkGamer gamer;
 				foreach (LocalNetworkGamer Local_Gamer in Session.LocalGamers) 
@@ -106,13 +106,15 @@ namespace GameFrame
 		/// </summary>
 		public void Create_Session()
 		{
+			if (Session != null) { Session.Dispose(); }
 			Session = NetworkSession.Create(SessionType, MaximumLocalGamers, MaximumGamers, PrivateGamerSlots, SessionProperties);
 			Attach_Session_Events();
 		}
 		public void Join_ChosenSession()
 		{
 			// ChosenSession must first be set through Choose_Session, normally from what
-			// Find_Sessions returned.
+			// Find_Sessions returned. A session this manager was in is left first.
+			if (Session != null) { Session.Dispose(); }
 			Session = NetworkSession.Join(ChosenSession);
 			Attach_Session_Events();
 		}

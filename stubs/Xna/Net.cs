@@ -1,7 +1,8 @@
 // Stand-in for XNA Framework 3.1's Microsoft.Xna.Framework.Net namespace: a network session
 // service inside this process only. Create opens a session, Find lists the open ones, Join gives
-// another NetworkSession on the same session with a new local gamer; packets go from gamer to
-// gamer in memory, and each NetworkSession raises its events in its next Update.
+// another NetworkSession on the same session with a new local gamer, and Dispose leaves it;
+// packets go from gamer to gamer in memory, and each NetworkSession raises its events in its next
+// Update.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -13,6 +14,7 @@ namespace Microsoft.Xna.Framework.Net
 {
     public enum NetworkSessionType { SystemLink, PlayerMatch }
     public enum SendDataOptions { Reliable }
+    public enum NetworkSessionState { Lobby, Playing }
 
     public class NetworkSessionProperties
     {
@@ -38,7 +40,7 @@ namespace Microsoft.Xna.Framework.Net
 
     public class LocalNetworkGamer : NetworkGamer
     {
-        internal SessionState Session;
+        internal SharedSession Session;
 
         public bool IsDataAvailable { get { return Inbox.Count > 0; } }
 
@@ -93,9 +95,9 @@ namespace Microsoft.Xna.Framework.Net
     public class NetworkSessionEndedEventArgs : EventArgs { }
 
     /// <summary>The one session that every NetworkSession joined to it shares.</summary>
-    internal class SessionState
+    internal class SharedSession
     {
-        internal static List<SessionState> Open = new List<SessionState>();
+        internal static List<SharedSession> Open = new List<SharedSession>();
         internal NetworkSessionType Type;
         internal int MaxGamers;
         internal NetworkSessionProperties Properties;
@@ -108,8 +110,8 @@ namespace Microsoft.Xna.Framework.Net
 
     public class AvailableNetworkSession
     {
-        internal SessionState State;
-        internal AvailableNetworkSession(SessionState state) { State = state; }
+        internal SharedSession State;
+        internal AvailableNetworkSession(SharedSession state) { State = state; }
     }
 
     public class AvailableNetworkSessionCollection : ReadOnlyCollection<AvailableNetworkSession>
@@ -117,9 +119,9 @@ namespace Microsoft.Xna.Framework.Net
         internal AvailableNetworkSessionCollection(IList<AvailableNetworkSession> sessions) : base(sessions) { }
     }
 
-    public class NetworkSession
+    public class NetworkSession : IDisposable
     {
-        private SessionState state;
+        private SharedSession state;
         internal List<Action<NetworkSession>> Pending = new List<Action<NetworkSession>>();
 
         public event EventHandler<GamerJoinedEventArgs> GamerJoined;
@@ -131,8 +133,9 @@ namespace Microsoft.Xna.Framework.Net
         public ReadOnlyCollection<LocalNetworkGamer> LocalGamers { get; private set; }
         public bool IsHost { get { return LocalGamers.Any(gamer => gamer.IsHost); } }
         public bool IsEveryoneReady { get { return state.Gamers.All(gamer => gamer.IsReady); } }
+        public NetworkSessionState SessionState { get { return state.Playing ? NetworkSessionState.Playing : NetworkSessionState.Lobby; } }
 
-        private NetworkSession(SessionState state)
+        private NetworkSession(SharedSession state)
         {
             this.state = state;
             LocalNetworkGamer gamer = new LocalNetworkGamer { Session = state, IsHost = state.Gamers.Count == 0 };
@@ -147,14 +150,14 @@ namespace Microsoft.Xna.Framework.Net
 
         public static NetworkSession Create(NetworkSessionType sessionType, int maxLocalGamers, int maxGamers, int privateGamerSlots, NetworkSessionProperties sessionProperties)
         {
-            SessionState state = new SessionState { Type = sessionType, MaxGamers = maxGamers, Properties = sessionProperties };
-            SessionState.Open.Add(state);
+            SharedSession state = new SharedSession { Type = sessionType, MaxGamers = maxGamers, Properties = sessionProperties };
+            SharedSession.Open.Add(state);
             return new NetworkSession(state);
         }
 
         public static AvailableNetworkSessionCollection Find(NetworkSessionType sessionType, int maxLocalGamers, NetworkSessionProperties searchProperties)
         {
-            return new AvailableNetworkSessionCollection(SessionState.Open
+            return new AvailableNetworkSessionCollection(SharedSession.Open
                 .Where(state => state.Type == sessionType && state.Gamers.Count < state.MaxGamers && state.Properties.Matches(searchProperties))
                 .Select(state => new AvailableNetworkSession(state)).ToList());
         }
@@ -167,6 +170,15 @@ namespace Microsoft.Xna.Framework.Net
             if (state.Playing) return;
             state.Playing = true;
             state.Raise(view => { if (view.GameStarted != null) view.GameStarted(view, new GameStartedEventArgs()); });
+        }
+
+        /// <summary>Leaves the session: the other gamers hear GamerLeft, and a session that nobody is left in closes.</summary>
+        public void Dispose()
+        {
+            state.Views.Remove(this);
+            state.Gamers.Remove(LocalGamers[0]);
+            if (state.Gamers.Count == 0) SharedSession.Open.Remove(state);
+            state.Raise(view => { if (view.GamerLeft != null) view.GamerLeft(view, new GamerLeftEventArgs()); });
         }
 
         /// <summary>Raises the events that came since the last Update.</summary>
