@@ -78,11 +78,11 @@ public static class Tool
 
     public static int Get_RandomNum(int as_low_as, int as_great_as)
     {
-        int num = RandomGenerator.Next(0, RandomGenerators.Length);
+        int generator = RandomGenerator.Next(0, RandomGenerators.Length);
 
         // Random.Next excludes its upper bound, so one is added to make as_great_as reachable;
         // as_great_as equal to int.MaxValue overflows to a negative bound and Next throws.
-        return RandomGenerators[num].Next(as_low_as, as_great_as + 1);
+        return RandomGenerators[generator].Next(as_low_as, as_great_as + 1);
     }
 
 
@@ -377,18 +377,17 @@ public static class Tool
         List<float> points_time = new List<float>();
 
         #region Get_Total_Time
-        for (int num = 0; num < points.Length - 1; num++)
+        for (int segment = 0; segment < points.Length - 1; segment++)
         {
             #region Get_Line_Time
-            line_time = points[num + 1].Time;
+            line_time = points[segment + 1].Time;
             #endregion
             #region Add_Line_Time_to_Total
             total_time += line_time;
             #endregion
 
             #region Save_Line_Time
-            points_time.Add(0);
-            points_time[points_time.Count - 1] = line_time;
+            points_time.Add(line_time);
             #endregion
         }
         #endregion
@@ -402,10 +401,10 @@ public static class Tool
         float pt_time = 0;
         float lp_time = 0;
 
-        for (int num = 0; num < points.Length - 1; num++)
+        for (int segment = 0; segment < points.Length - 1; segment++)
         {
             #region Calculate_Line_Time
-            pt_time += points_time[num];
+            pt_time += points_time[segment];
             #endregion
 
             #region Compare_Line_Time
@@ -414,10 +413,10 @@ public static class Tool
             if (path_time <= pt_time)
             {
                 path_time -= lp_time;
-                pt_time = points_time[num];
+                pt_time = points_time[segment];
                 float path_percent = GetPercent(path_time, pt_time);
 
-                path_time = line(path_percent, points[num], points[num + 1]);
+                path_time = line(path_percent, points[segment], points[segment + 1]);
 
                 return path_time;
             }
@@ -452,12 +451,12 @@ public static class Tool
         #endregion
 
         #region Flatten_Time
-        int num;
+        int pass;
         float speed_percent;
         // Runs once per whole unit of speed change, and a fractional change counts as a further
         // pass. Each pass takes 5% of time*(1-time) away, so the ends stay put and the middle is
         // pulled toward the start.
-        for (num = 0; num < speed_change; num++)
+        for (pass = 0; pass < speed_change; pass++)
         {
             #region Find_Flatten_Speed
 
@@ -610,14 +609,12 @@ public static class Tool
             {
                 Dispose(camera);
             }
-            { 
             Layer[] layers = scene.Layers.ToArray();
             foreach (Layer layer in layers)
             {
                 Dispose(layer);
             }
             scene.Remove_From_Manager(scene.Scene_Manager);
-        }
         }
     }
     public static void Dispose(Camera camera)
@@ -629,21 +626,18 @@ public static class Tool
             {
                 Dispose(layer);
             }
-        {
             Frame[] frames = camera.Frames.ToArray();
             foreach (Frame frame in frames)
             {
                 Dispose(frame);
             }
-        {
             Text[] texts = camera.Texts.ToArray();
             foreach (Text text in texts)
             {
                 Dispose(text);
             }
-        {
-            GameFrame.Nodes.Elements.Image[] images = camera.Images.ToArray();
-            foreach (GameFrame.Nodes.Elements.Image image in images)
+            Image[] images = camera.Images.ToArray();
+            foreach (Image image in images)
             {
                 Dispose(image);
             }
@@ -659,16 +653,11 @@ public static class Tool
                 camera.Render_Target.Dispose();
                 camera.Render_Target = null;
             }
-        {
             Scene[] scenes = camera.Parent_Scenes.ToArray();
             foreach (Scene scene in scenes)
             {
                 camera.Remove_From_Scene(scene);
             }
-        }
-        }
-        }
-        }
         }
     }
     public static void Dispose(Layer layer)
@@ -680,41 +669,31 @@ public static class Tool
             {
                 Dispose(sub_layer);
             }
-        {
             Frame[] frames = layer.Frames.ToArray();
             foreach (Frame frame in frames)
             {
                 Dispose(frame);
             }
-        {
             Text[] texts = layer.Texts.ToArray();
             foreach (Text text in texts)
             {
                 Dispose(text);
             }
-        {
             Image[] images = layer.Images.ToArray();
             foreach (Image image in images)
             {
                 Dispose(image);
             }
-        {
             Camera[] cameras = layer.Parent_Cameras.ToArray();
             foreach (Camera camera in cameras)
             {
                 layer.Remove_From_Camera(camera);
             }
-        {
             Layer[] parent_layers = layer.Parent_Layers.ToArray();
             foreach (Layer parent in parent_layers)
             {
                 layer.Remove_From_Layer(parent);
             }
-        }
-        }
-        }
-        }
-        }
         }
     }
     public static void Dispose(Frame frame)
@@ -726,41 +705,31 @@ public static class Tool
             {
                 Dispose(sub_frame);
             }
-        {
             Text[] texts = frame.Texts.ToArray();
             foreach (Text text in texts)
             {
                 Dispose(text);
             }
-        {
             Image[] images = frame.Images.ToArray();
             foreach (Image image in images)
             {
                 Dispose(image);
             }
-        {
             Layer[] layers = frame.Parent_Layers.ToArray();
             foreach (Layer layer in layers)
             {
                 frame.Remove_From_Layer(layer);
             }
-        {
             Frame[] parent_frames = frame.Parent_Frames.ToArray();
             foreach (Frame parent in parent_frames)
             {
                 frame.Remove_From_Frame(parent);
             }
-        {
             Camera[] cameras = frame.Parent_Cameras.ToArray();
             foreach (Camera camera in cameras)
             {
                 frame.Remove_From_Camera(camera);
             }
-        }
-        }
-        }
-        }
-        }
         }
     }
     /// <summary>
@@ -772,33 +741,25 @@ public static class Tool
         if (text != null)
         {
             Dispose(text.Body);
-        {
             foreach (CharacterData character in text.CharacterChart)
             {
                 Dispose(character.Boundry);
             }
-        {
             Camera[] cameras = text.Parent_Cameras.ToArray();
             foreach (Camera camera in cameras)
             {
                 text.Remove_From_Camera(camera);
             }
-        {
             Layer[] layers = text.Parent_Layers.ToArray();
             foreach (Layer layer in layers)
             {
                 text.Remove_From_Layer(layer);
             }
-        {
             Frame[] frames = text.Parent_Frames.ToArray();
             foreach (Frame frame in frames)
             {
                 text.Remove_From_Frame(frame);
             }
-        }
-        }
-        }
-        }
         }
     }
     public static void Dispose(Image image)
@@ -806,27 +767,21 @@ public static class Tool
         if (image != null)
         {
             Dispose(image.CurrentAnimation);
-        {
             Camera[] cameras = image.Parent_Cameras.ToArray();
             foreach (Camera camera in cameras)
             {
                 image.Remove_From_Camera(camera);
             }
-        {
             Layer[] layers = image.Parent_Layers.ToArray();
             foreach (Layer layer in layers)
             {
                 image.Remove_From_Layer(layer);
             }
-        {
             Frame[] frames = image.Parent_Frames.ToArray();
             foreach (Frame frame in frames)
             {
                 image.Remove_From_Frame(frame);
             }
-        }
-        }
-        }
         }
     }
     public static void Dispose(Animation animation)
@@ -838,13 +793,11 @@ public static class Tool
             {
                 Dispose(frameset);
             }
-        {
             Image[] images = animation.Parent_Images.ToArray();
             foreach (Image image in images)
             {
                 animation.Remove_From_Image(image);
             }
-        }
         }
     }
     public static void Dispose(Frameset frameset)
