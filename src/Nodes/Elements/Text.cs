@@ -52,31 +52,31 @@ namespace GameFrame.Nodes.Elements
             FrameCount = frame_count;
             char[] alpha_char = characters.ToCharArray();
             CharacterChart.Clear();
-            int Alpha_Value = 0;
+            int Chart_Index = 0;
             int Start_X = 0;
-            Color[] Get_Pxls = new Color[Txtr.Width * Txtr.Height];
-            Txtr.GetData(Get_Pxls);
+            Color[] Pixels = new Color[Txtr.Width * Txtr.Height];
+            Txtr.GetData(Pixels);
             foreach (char character in alpha_char)
             {
                 CharacterChart.Add(new CharacterData());
-                CharacterChart[Alpha_Value].Character = character;
-                CharacterChart[Alpha_Value].Boundry = new Images.Animation();
-                CharacterChart[Alpha_Value].Boundry.Add_Frameset(new Images.Frameset(0, 0, 0, 0, FrameCount, 1));
-                CharacterChart[Alpha_Value].Boundry.Framesets[0].Start_Y = 0;
-                CharacterChart[Alpha_Value].Boundry.Framesets[0].End_Y = Txtr.Height;
-                CharacterChart[Alpha_Value].Boundry.Framesets[0].Start_X = Start_X;
-                while (Start_X < Txtr.Width && Get_Pxls[Start_X] != CharEnd_Color)
+                CharacterChart[Chart_Index].Character = character;
+                CharacterChart[Chart_Index].Boundry = new Images.Animation();
+                CharacterChart[Chart_Index].Boundry.Add_Frameset(new Images.Frameset(0, 0, 0, 0, FrameCount, 1));
+                CharacterChart[Chart_Index].Boundry.Framesets[0].Start_Y = 0;
+                CharacterChart[Chart_Index].Boundry.Framesets[0].End_Y = Txtr.Height;
+                CharacterChart[Chart_Index].Boundry.Framesets[0].Start_X = Start_X;
+                while (Start_X < Txtr.Width && Pixels[Start_X] != CharEnd_Color)
                 {
                     Start_X++;
                 }
-                CharacterChart[Alpha_Value].Boundry.Framesets[0].End_X = Start_X;
+                CharacterChart[Chart_Index].Boundry.Framesets[0].End_X = Start_X;
                 // Moves just past the marker pixel.
                 Start_X += 1;
                 if (Start_X >= Txtr.Width)
                 {
                     break;
                 }
-                Alpha_Value += 1;
+                Chart_Index += 1;
             }
         }
         
@@ -91,25 +91,25 @@ namespace GameFrame.Nodes.Elements
             Body.Images.Clear();
             Width = 0;
 
-            // num tracks Body.Images, so it advances only when an image is added.
-            int num = 0;
+            // image_index tracks Body.Images, so it advances only when an image is added.
+            int image_index = 0;
             string new_script = "";
-            foreach (char scrip in Script)
+            foreach (char script_char in Script)
             {
-                if (scrip == NewLine)
+                if (script_char == NewLine)
                 {
-                    new_script += scrip;
+                    new_script += script_char;
                 }
                 else
                 {
                     foreach (CharacterData character in CharacterChart)
                     {
-                        if (scrip == character.Character)
+                        if (script_char == character.Character)
                         {
                             Body.Add_Image(new Image(Txtr));
-                            Body.Images[num].CurrentAnimation = character.Boundry;
-                            new_script += scrip;
-                            num++;
+                            Body.Images[image_index].CurrentAnimation = character.Boundry;
+                            new_script += script_char;
+                            image_index++;
                             break;
                         }
                     }
@@ -130,13 +130,12 @@ namespace GameFrame.Nodes.Elements
             #region Setup_Lines
             // The first pass works out each line's width, with the last padding taken off, and the
             // total height; a line always closes on the final character as well.
-            for (int num2 = 0; num2 < Script.Length; num2++)
+            for (int script_index = 0; script_index < Script.Length; script_index++)
             {
-                if (Script[num2] == NewLine)
+                if (Script[script_index] == NewLine)
                 {
                     Line_H_Size -= H_Padding;
-                    Line_H_Sizes.Add(0);
-                    Line_H_Sizes[Line_H_Sizes.Count - 1] = Line_H_Size;
+                    Line_H_Sizes.Add(Line_H_Size);
                     Line_H_Size = 0;
                     Cntr_V_Total_Size += Txtr.Height + V_Padding;
                 }
@@ -150,11 +149,10 @@ namespace GameFrame.Nodes.Elements
                     Line_H_Size += H_Padding;
                     Letter++;
                 }
-                if (num2 == Script.Length - 1)
+                if (script_index == Script.Length - 1)
                 {
                     Line_H_Size -= H_Padding;
-                    Line_H_Sizes.Add(0);
-                    Line_H_Sizes[Line_H_Sizes.Count - 1] = Line_H_Size;
+                    Line_H_Sizes.Add(Line_H_Size);
                     Letter = 0;
                     Line_H_Size = 0;
                     Cntr_V_Total_Size += Txtr.Height + V_Padding;
