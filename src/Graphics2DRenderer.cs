@@ -172,7 +172,7 @@ namespace GameFrame
                         int r = Tool.OfPercent_Int(camera.BG_Color.r, 255.0f);
                         int g = Tool.OfPercent_Int(camera.BG_Color.g, 255.0f);
                         int b = Tool.OfPercent_Int(camera.BG_Color.b, 255.0f);
-                        Color c = new Color((byte)r, (byte)g, (byte)b, (byte)255);
+                        Color c = new Color((byte)r, (byte)g, (byte)b, 255);
                         if (camera.Clear_BG == true)
                         {
                             this.Scene_Manager.Game_Data.GraphDev_Manager.GraphicsDevice.Clear(c);
@@ -185,16 +185,15 @@ namespace GameFrame
                         }
 
                         // sort the render data by z-ordering
-                        for (int c2 = 0; c2 < this.RenderData.Count; c2++)
+                        for (int i = 0; i < this.RenderData.Count; i++)
                         {
-                            for (int c3 = c2; c3 < this.RenderData.Count; c3++)
+                            for (int j = i; j < this.RenderData.Count; j++)
                             {
-                                if (this.RenderData[c3].Z_Pos > this.RenderData[c2].Z_Pos)
+                                if (this.RenderData[j].Z_Pos > this.RenderData[i].Z_Pos)
                                 {
-                                    RenderProcessData _temp;
-                                    _temp = this.RenderData[c2];
-                                    this.RenderData[c2] = this.RenderData[c3];
-                                    this.RenderData[c3] = _temp;
+                                    RenderProcessData _temp = this.RenderData[i];
+                                    this.RenderData[i] = this.RenderData[j];
+                                    this.RenderData[j] = _temp;
                                 }
                             }
                         }
@@ -564,10 +563,10 @@ namespace GameFrame
                 Vector3 _Scl_Cntr = Vector3.Zero;
                 Vector3 _Scl_Zoom = Vector3.Zero;
 
-                Vector3 Pos_Center = new Vector3((float)camera.View.Width * camera.View.Pos_Cntr.X, (float)camera.View.Height * camera.View.Pos_Cntr.Y, (float)camera.Depth * camera.View.Pos_Cntr.Z);
+                Vector3 Pos_Center = new Vector3(camera.View.Width * camera.View.Pos_Cntr.X, camera.View.Height * camera.View.Pos_Cntr.Y, camera.Depth * camera.View.Pos_Cntr.Z);
                 // Correction of 0.75 times the size difference between screen and view. For
                 // example, a 600 screen over a 400 view gives an offset of 150.
-                Vector3 _Pos_Offset = new Vector3((float)((float)(camera.Screen.Width - camera.View.Width) * (0.75f)), (float)((float)(camera.Screen.Height - camera.View.Height) * (0.75f)), 0.0f);
+                Vector3 _Pos_Offset = new Vector3((camera.Screen.Width - camera.View.Width) * 0.75f, (camera.Screen.Height - camera.View.Height) * 0.75f, 0.0f);
                 
                 img.Final_Mat *= Matrix.CreateTranslation(-(camera.View.Pos - _Pos_Offset - Pos_Center));
 
@@ -598,8 +597,8 @@ namespace GameFrame
                 _Scl_Cntr.Z = 0.0f;
                 // Fits the view to the screen. For example, a 600x400 screen with a 300x200 view
                 // gives a scale of 2.
-                _Scl_Zoom.X = (float)camera.Screen.Width / (float)camera.View.Width;
-                _Scl_Zoom.Y = (float)camera.Screen.Height / (float)camera.View.Height;
+                _Scl_Zoom.X = (float)camera.Screen.Width / camera.View.Width;
+                _Scl_Zoom.Y = (float)camera.Screen.Height / camera.View.Height;
                 img.Scl_Mat = (Matrix.CreateTranslation(-_Scl_Cntr) *
                                     Matrix.CreateScale(_Scl_Zoom) *
                                     Matrix.CreateTranslation(_Scl_Cntr));
