@@ -7,13 +7,13 @@ using System.Collections.Generic;
 namespace GameFrame
 {
     //-------------------------------------------
+    /// <summary>
+    /// Working state shared while a render pass runs.
+    /// </summary>
     public class RenderProcessData
     {
         //-------------------------------------------
         public Camera Cam;
-        /// <summary>
-        /// Working state shared while a render pass runs.
-        /// </summary>
         public Image Img;
         public List<Layer> Layers = new List<Layer>();
         public List<Animation> Animations = new List<Animation>();

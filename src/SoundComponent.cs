@@ -156,7 +156,7 @@ namespace GameFrame
 		{
             // Maps -1..1 onto -12..12 semitones, one octave each way; e.g. 0.5 becomes 6, half an
             // octave up.
-            float pitch = (12f * 1) * MathHelper.Clamp(value, -1, 1);
+            float pitch = 12f * MathHelper.Clamp(value, -1, 1);
             SoundComponent.SetVariable(cue, PitchVariableName, pitch);
         }
 
