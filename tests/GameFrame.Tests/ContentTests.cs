@@ -8,7 +8,7 @@ using GameFrame.Nodes;
 
 namespace GameFrame.Tests
 {
-    // Job 6: content loading.
+    // Content loading.
     public class ContentTests : StandInTest
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace GameFrame.Tests
 {
-    // Jobs 15 and 16: controllers, players and profiles.
+    // Controllers, players and profiles.
     public class ControllerPlayerTests : StandInTest
     {
         SceneManager Manager = new TestGame(1).Scene_Manager;

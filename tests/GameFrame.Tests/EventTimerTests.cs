@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GameFrame.Tests
 {
-    // Jobs 9 and 10: events and timers.
+    // Events and timers.
     public class EventTimerTests
     {
         static readonly EventCause Yes = delegate { return true; };

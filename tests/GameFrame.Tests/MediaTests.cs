@@ -5,7 +5,7 @@ using Xunit;
 
 namespace GameFrame.Tests
 {
-    // Job 18: media.
+    // Media.
     public class MediaTests : StandInTest
     {
         static void Lay(string path)

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace GameFrame.Tests
 {
-    // Job 19: network sessions, with two NetworkManagers as two games would use them.
+    // Network sessions, with two NetworkManagers as two games would use them.
     public class NetworkTests : StandInTest
     {
         static NetworkSessionProperties Properties(int game, int? mode = null)

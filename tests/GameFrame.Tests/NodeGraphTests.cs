@@ -8,7 +8,7 @@ using GameFrame.Nodes.Elements.Images;
 
 namespace GameFrame.Tests
 {
-    // Job 13: the node graph and disposal.
+    // The node graph and disposal.
     public class NodeGraphTests : StandInTest
     {
         static void Linked(Action add, Action remove, Func<bool> both_sides)

@@ -13,7 +13,7 @@ using GameFrame.Renderers;
 
 namespace GameFrame.Tests
 {
-    // Jobs 2, 3 and 5: 2D rendering, sprite-sheet animation and the debug overlay.
+    // 2D rendering, sprite-sheet animation and the debug overlay.
     public class RenderingTests : StandInTest
     {
         static Image Picture(TestGame game, float z)

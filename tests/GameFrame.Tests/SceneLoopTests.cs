@@ -6,7 +6,7 @@ using GameFrame;
 
 namespace GameFrame.Tests
 {
-    // Job 1: the scene loop.
+    // The scene loop.
     public class SceneLoopTests : StandInTest
     {
         [Fact]

@@ -6,7 +6,7 @@ using GameFrame.Nodes.Elements;
 
 namespace GameFrame.Tests
 {
-    // Jobs 7 and 8: overlap senses and the collision push.
+    // Overlap senses and the collision push.
     public class SenseTests : StandInTest
     {
         static Sense At(float x)

@@ -8,7 +8,7 @@ using GameFrame.Nodes.Elements;
 
 namespace GameFrame.Tests
 {
-    // Job 20: sound. (Adding Sound elements to cameras and layers is in NodeGraphTests.)
+    // Sound. (Adding Sound elements to cameras and layers is in NodeGraphTests.)
     public class SoundTests
     {
         static SoundComponent Component(TestGame game)

@@ -11,7 +11,7 @@ namespace GameFrame.Tests
         public int Level;
     }
 
-    // Job 17: save storage.
+    // Save storage.
     public class StorageTests : StandInTest
     {
         SceneManager Manager = new TestGame(1).Scene_Manager;

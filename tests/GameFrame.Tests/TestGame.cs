@@ -16,7 +16,7 @@ using GameFrame.Nodes.Devices;
 namespace GameFrame.Tests
 {
     /// <summary>
-    /// A game wired to GameFrame as jobs.md says: the scene manager made in the constructor,
+    /// A game wired to GameFrame as the README says: the scene manager made in the constructor,
     /// Game_Data.Init in Initialize, Update and Render each frame. It runs a set number of frames.
     /// </summary>
     public class TestGame : Game

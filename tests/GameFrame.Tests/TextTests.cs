@@ -9,7 +9,7 @@ using GameFrame.Nodes.Elements;
 
 namespace GameFrame.Tests
 {
-    // Job 4: bitmap text.
+    // Bitmap text.
     public class TextTests : StandInTest
     {
         /// <summary>

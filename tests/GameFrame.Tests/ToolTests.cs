@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GameFrame.Tests
 {
-    // Jobs 11, 12 and 14: the Tool helpers, class loading and colours.
+    // The Tool helpers, class loading and colours.
     public class ToolTests
     {
         [Fact]
